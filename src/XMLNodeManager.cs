@@ -1,0 +1,121 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using System.Xml;
+
+[Serializable]
+public class SavedType
+{
+    /// <summary>
+    /// LoadType builds entries with the parameterless constructor and fills them afterwards.
+    /// </summary>
+    [Serializable]
+    public class InnerType
+    {
+        public float time;
+        public string location = string.Empty;
+        /// <summary>
+        /// LoadType never sets danced, so loaded entries start false.
+        /// </summary>
+        public bool danced;
+
+        public InnerType(float time, string location)
+        {
+            this.time = time;
+            this.location = location;
+            
+        }
+
+        public InnerType()
+        {
+            
+        }
+    }
+    public List<InnerType> typeList = new List<InnerType>();
+    public List<int> orderList = new List<int>();
+
+    public void Clear()
+    {
+        typeList.Clear();
+        orderList.Clear();
+    }
+}
+
+public class RoleXML : MonoBehaviour
+{
+    public SavedType savedType = new SavedType();
+	// Use this for initialization
+	void Start () 
+    {
+	    
+	}
+
+    public void SaveXML(string filePath)
+    {
+        GameUtils.SaveToXml(filePath, savedType);
+    }
+
+    /// <summary>
+    /// Returns a new object and leaves savedType unchanged. The as-cast gives null if the result is
+    /// not a SavedType.
+    /// </summary>
+    public SavedType LoadXML(string filePath)
+    {
+        return GameUtils.LoadFromXml(filePath, typeof(SavedType)) as SavedType;
+    }
+    public void CreateNode(XmlDocument xmlDoc, XmlNode parentNode,
+                          string name, string value)
+    {
+        XmlNode node = xmlDoc.CreateNode(XmlNodeType.Element, name, null);
+        node.InnerText = value;
+        parentNode.AppendChild(node);
+    }
+
+    /// <summary>
+    /// Appends one entry per child element, reading its time and location children and ignoring any
+    /// others. Existing entries stay, so call Clear first to replace them.
+    /// </summary>
+    public void LoadType(XmlElement node1)
+    {
+        XmlNodeList nodeList1 = node1.ChildNodes;
+        for (int i = 0; i < nodeList1.Count; i++)
+        {
+            // The cast throws if a child is not an element, such as a comment.
+            XmlElement childnode1 = (XmlElement)nodeList1[i];
+            SavedType.InnerType type = new SavedType.InnerType();
+            foreach (XmlNode childnode2 in childnode1.ChildNodes)
+            {
+                if (childnode2.Name == "time")
+                {
+                    // float.Parse follows the current culture, so under a comma-decimal locale
+                    // "1.5" does not read as one and a half.
+                    type.time = float.Parse(childnode2.InnerText);
+                }
+                else if (childnode2.Name == "location")
+                {
+                    type.location = childnode2.InnerText;
+                }
+                else
+                {
+                    
+                }
+            }
+            savedType.typeList.Add(type);
+        }
+    }
+
+    /// <summary>
+    /// Appends each child's text as an int. Non-numeric text throws partway, keeping the values
+    /// already added.
+    /// </summary>
+    public void LoadOrder(XmlElement node1)
+    {
+        int i = 0;
+        foreach (XmlNode childnode2 in node1.ChildNodes)
+        {
+            savedType.orderList.Add(int.Parse(childnode2.InnerText));
+            i++;
+        }
+    }
+
+}
