@@ -30,9 +30,9 @@ public class EatScene:PMiniGame
 
 		SetAllFoodEnable(false);
 		RegistEvent ();
-		Common.PlaySoundEffect ("P008:001", null);
+		Common.PlaySoundEffect ("P008:001");
 		Schedule.scheduleOnce (gameObject, (float _dt) => {
-			Common.PlaySoundEffect("P008:001_1",null);
+			Common.PlaySoundEffect("P008:001_1");
 		}, 3.5f);
 	}
 
@@ -175,7 +175,7 @@ public class EatScene:PMiniGame
 			var sequence = DOTween.Sequence ();
 			sequence.AppendInterval (6f);
 			sequence.AppendCallback (()=>{
-				Common.PlaySoundEffect("P008:008",null);
+				Common.PlaySoundEffect("P008:008");
 				mFingerTip.SetActive(true);
 			});
 			sequence.Append (mFingerTip.transform.DOMove(targetPos,2.5f)).SetEase(Ease.InOutSine);

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// Character animation component: exposes the role's Animator (float parameter "Speed" while walking).
+public class CustomAnimator : MonoBehaviour
+{
+	public Animator animator;
+
+	protected void Awake()
+	{
+		if (!animator)
+		{
+			animator = GetComponentInChildren<Animator>();
+		}
+	}
+}

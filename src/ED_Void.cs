@@ -1,0 +1,2 @@
+// Framework callback without arguments.
+public delegate void ED_Void();

@@ -1,0 +1,191 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
+using UnityEngine;
+
+// Shared helpers (asserts, touch raycast, NGUI re-parenting and depth, XML files) and the game's string-keyed event bus.
+public class GameUtils : PrefabSingleton<GameUtils>
+{
+	Dictionary<string, List<ED_Void>> mEvents = new Dictionary<string, List<ED_Void>>();
+
+	// Several callbacks may listen to one name; there is no removal.
+	public void addEvent(string eventName, ED_Void callback)
+	{
+		List<ED_Void> list;
+		if (!mEvents.TryGetValue(eventName, out list))
+		{
+			mEvents[eventName] = list = new List<ED_Void>();
+		}
+		list.Add(callback);
+	}
+
+	// A callback whose owner (a scene script) was destroyed is dropped instead of called.
+	public void invokEvent(string eventName)
+	{
+		List<ED_Void> list;
+		if (!mEvents.TryGetValue(eventName, out list))
+		{
+			return;
+		}
+		foreach (ED_Void callback in list.ToArray())
+		{
+			Object owner = callback.Target as Object;
+			if (callback.Target is Object && !owner)
+			{
+				list.Remove(callback);
+				continue;
+			}
+			callback();
+		}
+	}
+
+	// Logs the message when condition fails (a warning when warnOnly) and returns condition.
+	public static bool ASSERT(bool condition, string message, bool warnOnly = false)
+	{
+		if (!condition)
+		{
+			if (warnOnly)
+			{
+				Debug.LogWarning(message);
+			}
+			else
+			{
+				Debug.LogError(message);
+			}
+		}
+		return condition;
+	}
+
+	// Casts a ray at the current touch through the NGUI camera (layerName "NGUI") or Camera.main;
+	// true when the object named objName is hit (anywhere along the ray with all, else only as the nearest hit).
+	public static bool raycastHit(string objName, bool all, out RaycastHit hit, string layerName, float distance)
+	{
+		hit = new RaycastHit();
+		Camera cam = layerName == "NGUI" ? UICamera.mainCamera : Camera.main;
+		if (!cam || UICamera.currentTouch == null)
+		{
+			return false;
+		}
+		bool any = false;
+		foreach (RaycastHit h in Physics.RaycastAll(cam.ScreenPointToRay(UICamera.currentTouch.pos), distance))
+		{
+			if (all && h.collider.name == objName)
+			{
+				hit = h;
+				return true;
+			}
+			if (!all && (!any || h.distance < hit.distance))
+			{
+				hit = h;
+				any = true;
+			}
+		}
+		return any && hit.collider.name == objName;
+	}
+
+	public static bool floatEquals(float a, float b)
+	{
+		return Mathf.Abs(a - b) < 0.0001f;
+	}
+
+	public static void Swap<T>(ref T a, ref T b)
+	{
+		T t = a;
+		a = b;
+		b = t;
+	}
+
+	// Random chance gate: true about every other call.
+	public static bool Hit()
+	{
+		return Random.Range(0, 2) == 0;
+	}
+
+	// Moves child under parent (keeping its place on screen when keepWorldPos) and gives its widgets depth from depth up.
+	public static void AddChildToAnotherParent(GameObject child, GameObject parent, bool keepWorldPos, int depth)
+	{
+		Reparent(child.transform, parent.transform, keepWorldPos);
+		UIWidget root = child.GetComponent<UIWidget>();
+		int delta = depth - (root ? root.depth : 0);
+		foreach (UIWidget w in child.GetComponentsInChildren<UIWidget>())
+		{
+			w.depth += delta;
+		}
+	}
+
+	// Moves the widget under parent, keeping its place on screen and its depth.
+	public static void ChangeWidget(GameObject parent, UISprite widget)
+	{
+		Reparent(widget.transform, parent.transform, true);
+	}
+
+	static void Reparent(Transform child, Transform parent, bool keepWorldPos)
+	{
+		Vector3 world = child.position;
+		Vector3 local = child.localPosition;
+		child.parent = parent;
+		child.localPosition = keepWorldPos ? parent.InverseTransformPoint(world) : local;
+	}
+
+	// A copy of the sprite's GameObject under parent, at the sprite's place on screen.
+	public static UISprite CloneSprite(UISprite sprite, GameObject parent, bool keepWorldPos, bool keepName)
+	{
+		GameObject copy = (GameObject)Object.Instantiate(sprite.gameObject);
+		if (keepName)
+		{
+			copy.name = sprite.gameObject.name;
+		}
+		copy.transform.rotation = sprite.transform.rotation;
+		copy.transform.parent = parent.transform;
+		copy.transform.position = sprite.transform.position;
+		if (!keepWorldPos)
+		{
+			copy.transform.localPosition = sprite.transform.localPosition;
+		}
+		copy.transform.localScale = sprite.transform.localScale;
+		return copy.GetComponent<UISprite>();
+	}
+
+	// Raises (increase) or lowers the NGUI depth of every widget of go by zorder.
+	public static void IncreaseZOrder(GameObject go, int zorder, bool increase)
+	{
+		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>())
+		{
+			w.depth += increase ? zorder : -zorder;
+		}
+	}
+
+	public static void SaveToXml(string filePath, object obj)
+	{
+		string dir = Path.GetDirectoryName(filePath);
+		if (!string.IsNullOrEmpty(dir))
+		{
+			Directory.CreateDirectory(dir);
+		}
+		using (StreamWriter writer = new StreamWriter(filePath))
+		{
+			new XmlSerializer(obj.GetType()).Serialize(writer, obj);
+		}
+	}
+
+	// null when the file is missing or unreadable.
+	public static object LoadFromXml(string filePath, System.Type type)
+	{
+		if (!File.Exists(filePath))
+		{
+			return null;
+		}
+		try
+		{
+			using (StreamReader reader = new StreamReader(filePath))
+			{
+				return new XmlSerializer(type).Deserialize(reader);
+			}
+		}
+		catch (System.Exception e)
+		{
+			Debug.LogWarning("LoadFromXml " + filePath + ": " + e.Message);
+			return null;
+		}
+	}
+}

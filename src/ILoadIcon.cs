@@ -1,0 +1,5 @@
+// An item whose icon can be switched between its plain and pressed ("_a") sprite.
+public interface ILoadIcon
+{
+	void Load(string fix, bool press);
+}

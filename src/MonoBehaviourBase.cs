@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Project base of the scene scripts (SceneBase); adds nothing to MonoBehaviour.
+public class MonoBehaviourBase : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+// Slide state of a scroll panel (ScrollBase.state; CustomSubScroll.ChangeState maps 0..4 in this order).
+public enum ScrollState
+{
+	Default,
+	Showed,
+	Hided,
+	Showing,
+	Hiding
+}

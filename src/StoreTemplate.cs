@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// In-app product table (Resources/Data/StoreTemplate.txt): key (Store.StoreType name or "GetAll") -> store product id.
+/// </summary>
+public class StoreTemplate
+{
+	public string Key;
+	public string IapId;
+
+	private static Dictionary<string, StoreTemplate> sRows;
+
+	/// <summary>
+	/// Row of the key (several keys are joined with '_'); null when there is none.
+	/// </summary>
+	public static StoreTemplate Tem(params object[] keys)
+	{
+		if (sRows == null)
+		{
+			sRows = new Dictionary<string, StoreTemplate>();
+			string[] lines = Resources.Load<TextAsset>("Data/StoreTemplate").text.Split('\n');
+			for (int i = 1; i < lines.Length; i++)
+			{
+				string[] f = lines[i].TrimEnd('\r').Split('\t');
+				if (f.Length >= 2)
+				{
+					sRows[f[0]] = new StoreTemplate { Key = f[0], IapId = f[1] };
+				}
+			}
+		}
+		StoreTemplate row;
+		sRows.TryGetValue(string.Join("_", keys), out row);
+		return row;
+	}
+}

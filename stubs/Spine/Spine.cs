@@ -1,0 +1,21 @@
+// Stand-in for the Spine runtime (not the real library): keeps the playing animation's name and the skeleton's alpha.
+using UnityEngine;
+
+namespace Spine
+{
+	public class Skeleton
+	{
+		public float a = 1f;
+	}
+}
+
+public class SkeletonRenderer : MonoBehaviour
+{
+	public Spine.Skeleton skeleton = new Spine.Skeleton();
+}
+
+// AnimationName: the looping animation ("" or null = none).
+public class SkeletonAnimation : SkeletonRenderer
+{
+	public string AnimationName { get; set; }
+}
