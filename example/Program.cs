@@ -81,9 +81,10 @@ public static class Scenes
 		scroll.start = Child(scrollRoot, "start", -4f);
 		scroll.end = Child(scrollRoot, "end", 4f);
 		scroll.midLine = Child(scrollRoot, "midLine");
+		scroll.midRadiu = 0.4f;
 		for (int i = 0; i < 7; i++)
 		{
-			Box<ScrollItem3D>(Child(scroll.gameObject, "Item" + i), 2f);
+			Box<ScrollItem3D>(Child(scroll.gameObject, "Item" + i, 3f * i), 2f);
 			scroll.transform.GetChild(i).gameObject.AddComponent<NGUIEventDelegate>();
 		}
 

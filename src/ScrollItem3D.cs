@@ -12,6 +12,7 @@ public class ScrollItem3D : MonoBehaviour
     
     private NGUIEventDelegate nguiEvent;
     private bool moved;
+    private Vector3 lastHit, lastDelta;
     
     private void Start()
     {
@@ -27,15 +28,29 @@ public class ScrollItem3D : MonoBehaviour
         if (!moved)
             if (scrollView.clickEvent != null)
                 scrollView.clickEvent(index);
+        if (moved && scrollView.canScroll)
+            scrollView.RunSpring(lastDelta, true);
     }
     
     private void OnTouchBegin(NGUIEventDelegate sender)
     {
         moved = false;
+        lastDelta = Vector3.zero;
+        lastHit = scrollView.CalcHitPosByScreenRayToGround();
+        if (scrollView.canScroll)
+            scrollView.DisableSpring();
     }
     
     private void OnMoving(NGUIEventDelegate sender)
     {
         moved = true;
+        Vector3 hit = scrollView.CalcHitPosByScreenRayToGround();
+        lastDelta = hit - lastHit;
+        lastHit = hit;
+        if (!scrollView.canScroll)
+            return;
+        scrollView.DealSide(ref lastDelta);
+        scrollView.transform.position += lastDelta;
+        scrollView.touchEvent();
     }
 }
