@@ -1,13 +1,14 @@
 using UnityEngine;
 using DG.Tweening;
 
-// A shampoo bubble on the hair: once the water collider ("HairWaterCollider") touches it, it leaves its
+// A shampoo bubble on the hair: once the water's sphere collider ("HairWaterCollider") reaches it, it leaves its
 // root at once (the scene counts the bubbles left there), stops being hit, and shrinks away.
 public class P005Bubble : MonoBehaviour
 {
 	public float washRadius = 0.05f;
 
 	private bool mWashed = false;
+	private SphereCollider mWater;
 
 	void Update()
 	{
@@ -15,13 +16,17 @@ public class P005Bubble : MonoBehaviour
 		{
 			return;
 		}
-		foreach (Collider collider in Physics.OverlapSphere(transform.position, washRadius))
+		if (mWater == null)
 		{
-			if (collider.name == "HairWaterCollider")
-			{
-				Wash();
-				return;
-			}
+			GameObject water = GameObject.Find("HairWaterCollider");
+			mWater = water ? water.GetComponent<SphereCollider>() : null;
+			if (mWater == null) return;
+		}
+		Vector3 s = mWater.transform.lossyScale;
+		float reach = washRadius + mWater.radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+		if (mWater.enabled && Vector3.Distance(transform.position, mWater.transform.TransformPoint(mWater.center)) <= reach)
+		{
+			Wash();
 		}
 	}
 
