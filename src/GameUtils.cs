@@ -127,8 +127,9 @@ public class GameUtils : PrefabSingleton<GameUtils>
 		child.localPosition = keepWorldPos ? parent.InverseTransformPoint(world) : local;
 	}
 
-	// A copy of the sprite's GameObject under parent, at the sprite's place on screen.
-	public static UISprite CloneSprite(UISprite sprite, GameObject parent, bool keepWorldPos, bool keepName)
+	// A copy of the sprite's GameObject under parent: at parent's origin unrotated (atOrigin, like NGUITools.AddChild;
+	// a list item refilling its dragged-out icon), else at the sprite's local position.
+	public static UISprite CloneSprite(UISprite sprite, GameObject parent, bool atOrigin, bool keepName)
 	{
 		GameObject copy = (GameObject)Object.Instantiate(sprite.gameObject);
 		if (keepName)
@@ -137,10 +138,10 @@ public class GameUtils : PrefabSingleton<GameUtils>
 		}
 		copy.transform.rotation = sprite.transform.rotation;
 		copy.transform.parent = parent.transform;
-		copy.transform.position = sprite.transform.position;
-		if (!keepWorldPos)
+		copy.transform.localPosition = atOrigin ? Vector3.zero : sprite.transform.localPosition;
+		if (atOrigin)
 		{
-			copy.transform.localPosition = sprite.transform.localPosition;
+			copy.transform.localRotation = Quaternion.identity;
 		}
 		copy.transform.localScale = sprite.transform.localScale;
 		return copy.GetComponent<UISprite>();
