@@ -56,14 +56,17 @@ public static class Scenes
 	{
 		GameObject camera = Child(null, "Main Camera", 0f, 0f, -10f);
 		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		camera.AddComponent<Camera>().cullingMask = ~(1 << 5);
 		camera.AddComponent<CustomFollow>();
 
 		GameObject uiRoot = new GameObject("UI Root");
 		GameObject uiCamera = Child(uiRoot, "Camera", 0f, 0f, -10f);
-		uiCamera.AddComponent<Camera>().orthographic = true;
+		Camera ui = uiCamera.AddComponent<Camera>();
+		ui.orthographic = true;
+		ui.cullingMask = 1 << 5;
 		uiCamera.AddComponent<UICamera>();
-		GameObject finger = Child(uiRoot, "finger", 0f, 0f, 100f);
+		GameObject finger = Child(uiRoot, "finger", 0f, -3f, 0f);
+		finger.layer = 5;
 		Box<NGUIEventDelegate>(finger, 0.5f);
 		finger.AddComponent<SkeletonAnimation>();
 

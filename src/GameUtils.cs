@@ -189,4 +189,16 @@ public class GameUtils : PrefabSingleton<GameUtils>
 			return null;
 		}
 	}
+
+	// Rows of a tab-separated data table under Resources (the first line is its header), each cut into its fields.
+	public static List<string[]> LoadTable(string path)
+	{
+		List<string[]> rows = new List<string[]>();
+		string[] lines = Resources.Load<TextAsset>(path).text.Split('\n');
+		for (int i = 1; i < lines.Length; i++)
+		{
+			rows.Add(lines[i].TrimEnd('\r').Split('\t'));
+		}
+		return rows;
+	}
 }

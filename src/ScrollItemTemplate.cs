@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
@@ -22,10 +21,8 @@ public class ScrollItemTemplate
 		if (sRows == null)
 		{
 			sRows = new Dictionary<string, ScrollItemTemplate>();
-			string[] lines = Resources.Load<TextAsset>("Data/ScrollItemTemplate").text.Split('\n');
-			for (int i = 1; i < lines.Length; i++)
+			foreach (string[] f in GameUtils.LoadTable("Data/ScrollItemTemplate"))
 			{
-				string[] f = lines[i].TrimEnd('\r').Split('\t');
 				if (f.Length >= 3)
 				{
 					sRows[f[0]] = new ScrollItemTemplate { key = f[0], IsLocked = f[1] == "1", CanGetFree = f[2] == "1" };

@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -24,10 +23,8 @@ public class SoundTemplate
 		if (sDic == null)
 		{
 			sDic = new Dictionary<string, SoundTemplate>();
-			string[] lines = Resources.Load<TextAsset>("Data/SoundTemplate").text.Split('\n');
-			for (int i = 1; i < lines.Length; i++)
+			foreach (string[] f in GameUtils.LoadTable("Data/SoundTemplate"))
 			{
-				string[] f = lines[i].TrimEnd('\r').Split('\t');
 				if (f.Length < 7)
 				{
 					continue;

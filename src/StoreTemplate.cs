@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
@@ -19,10 +18,8 @@ public class StoreTemplate
 		if (sRows == null)
 		{
 			sRows = new Dictionary<string, StoreTemplate>();
-			string[] lines = Resources.Load<TextAsset>("Data/StoreTemplate").text.Split('\n');
-			for (int i = 1; i < lines.Length; i++)
+			foreach (string[] f in GameUtils.LoadTable("Data/StoreTemplate"))
 			{
-				string[] f = lines[i].TrimEnd('\r').Split('\t');
 				if (f.Length >= 2)
 				{
 					sRows[f[0]] = new StoreTemplate { Key = f[0], IapId = f[1] };
