@@ -93,7 +93,7 @@ public static class Scenes
 
 		DampBox box = Child(art, "DampBox", 0f, 2f, -1f).AddComponent<DampBox>();
 		for (int i = 0; i < 3; i++)
-			Box<BoxItem>(Child(box.gameObject, "BoxItem" + i, i - 1f, 1f), 0.8f).index = i;
+			Box<BoxItem>(Child(box.gameObject, "BoxItem" + i, i - 1f, 1f), 0.8f);
 
 		MainScene main = new GameObject("PBase").AddComponent<MainScene>();
 		main.scroll = scroll;
@@ -136,6 +136,5 @@ public static class Program
 		System.Console.WriteLine("== sounds played: " + string.Join(", ", WJSound2D.Played));
 		System.Console.WriteLine("== native requests: " + string.Join(", ", WJUtils.Requests));
 		System.Console.WriteLine("== purchases: Spa " + Common.IsSpaPurchased() + ", Date " + Common.IsDatePurchased() + ", all " + Common.IsInAppPurchased());
-		System.Console.WriteLine("== loading: " + LoadingScene.IsLoading + ", collected hearts " + GameProgressData.Instance.GetCollectHeart());
 	}
 }

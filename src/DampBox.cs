@@ -24,16 +24,13 @@ public class DampBox : MonoBehaviour
 
 	void Awake()
 	{
-		bool fromChildren = itemList.Count == 0;
-		if (fromChildren)
-			itemList.AddRange(GetComponentsInChildren<BoxItem>());
+		itemList.AddRange(GetComponentsInChildren<BoxItem>());
 		openPos = new Vector3[itemList.Count];
 		openScale = new Vector3[itemList.Count];
 		for (int i = 0; i < itemList.Count; i++)
 		{
 			itemList[i].box = this;
-			if (fromChildren)
-				itemList[i].index = i;
+			itemList[i].index = i;
 			openPos[i] = itemList[i].transform.localPosition;
 			openScale[i] = itemList[i].transform.localScale;
 		}

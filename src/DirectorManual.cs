@@ -11,8 +11,6 @@ public class DirectorManual : MonoBehaviour
 {
 	public Animator animator;
 	public AnimationCamera followCamera;
-	public GameObject effectRoot;
-	public GameObject firework;
 	public NullPop savePop;
 	public float[] durations = new float[0];
 	public float defaultDuration = 3f;
@@ -41,10 +39,6 @@ public class DirectorManual : MonoBehaviour
 		if (!followCamera)
 		{
 			followCamera = FindObjectOfType<AnimationCamera>();
-		}
-		if (!effectRoot)
-		{
-			effectRoot = gameObject;
 		}
 	}
 
@@ -175,7 +169,7 @@ public class DirectorManual : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Toggles the effect named key (recorded with its time while dancing).
+	/// Toggles the effect named key among the role's children (recorded with its time while dancing).
 	/// </summary>
 	public void playParticle(string key)
 	{
@@ -188,7 +182,7 @@ public class DirectorManual : MonoBehaviour
 
 	protected void Effect(string key)
 	{
-		GameObject go = WJUtils.FindGameObjectByNameInAllChildren(effectRoot, key);
+		GameObject go = WJUtils.FindGameObjectByNameInAllChildren(gameObject, key);
 		if (go)
 		{
 			go.SetActive(!go.activeSelf);
@@ -206,7 +200,7 @@ public class DirectorManual : MonoBehaviour
 
 	public void DoFirework()
 	{
-		GameObject go = firework ? firework : GameObject.Find("FireWork");
+		GameObject go = GameObject.Find("FireWork");
 		if (go)
 		{
 			go.SetActive(true);

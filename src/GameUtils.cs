@@ -3,7 +3,7 @@ using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
 
-// Shared helpers (asserts, touch raycast, NGUI re-parenting and depth, XML files) and the game's string-keyed event bus.
+// Shared helpers (asserts, touch raycast, NGUI re-parenting and depth, XML files, data tables) and the game's string-keyed event bus.
 public class GameUtils : PrefabSingleton<GameUtils>
 {
 	Dictionary<string, List<ED_Void>> mEvents = new Dictionary<string, List<ED_Void>>();
@@ -57,7 +57,7 @@ public class GameUtils : PrefabSingleton<GameUtils>
 	}
 
 	// Casts a ray at the current touch through the NGUI camera (layerName "NGUI") or Camera.main;
-	// true when the object named objName is hit (anywhere along the ray with all, else only as the nearest hit).
+	// true when the object named objName is hit anywhere along the ray (every caller passes all = true).
 	public static bool raycastHit(string objName, bool all, out RaycastHit hit, string layerName, float distance)
 	{
 		hit = new RaycastHit();
@@ -66,21 +66,15 @@ public class GameUtils : PrefabSingleton<GameUtils>
 		{
 			return false;
 		}
-		bool any = false;
 		foreach (RaycastHit h in Physics.RaycastAll(cam.ScreenPointToRay(UICamera.currentTouch.pos), distance))
 		{
-			if (all && h.collider.name == objName)
+			if (h.collider.name == objName)
 			{
 				hit = h;
 				return true;
 			}
-			if (!all && (!any || h.distance < hit.distance))
-			{
-				hit = h;
-				any = true;
-			}
 		}
-		return any && hit.collider.name == objName;
+		return false;
 	}
 
 	public static bool floatEquals(float a, float b)

@@ -10,20 +10,7 @@ public class HeartInfoDialog : MonoBehaviour
 
 	public static void ShowDialog(PMiniGame scene)
 	{
-		GameObject root = GameObject.Find("UI Root");
-		GameObject go = root ? WJUtils.FindGameObjectByNameInAllChildren(root, "HeartInfoDialog") : null;
-		if (!go)
-		{
-			go = root ? NGUITools.AddChild(root) : new GameObject("HeartInfoDialog");
-			go.name = "HeartInfoDialog";
-			go.AddComponent<BoxCollider>().size = new Vector3(4000f, 4000f, 1f);
-		}
-		HeartInfoDialog dialog = go.GetComponent<HeartInfoDialog>();
-		if (!dialog)
-			dialog = go.AddComponent<HeartInfoDialog>();
-		dialog.scene = scene;
-		go.SetActive(true);
-		Common.PlaySoundEffect("Common:popup");
+		HeartTipDialog.Show<HeartInfoDialog>().scene = scene;
 	}
 
 	void OnClick()

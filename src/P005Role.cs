@@ -56,7 +56,7 @@ public class P005Role : MonoBehaviour
 		}
 	}
 
-	// Same for a part whose collider is a separate "<part>_Collider" object following the part's mesh.
+	// The same (FindPart already prefers a separate "<part>_Collider" object).
 	public void UpdatePartColliderMesh(string part)
 	{
 		RefreshMeshCollider(part);

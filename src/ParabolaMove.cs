@@ -7,7 +7,6 @@ public class ParabolaMove : MonoBehaviour
 {
 	public float height = 2f;
 	public bool playSound = true;
-	public string soundKey = "Home:heart";
 	public event ED_Void overCall;
 
 	Vector3 from;
@@ -38,7 +37,7 @@ public class ParabolaMove : MonoBehaviour
 			return;
 		flying = false;
 		if (playSound)
-			Common.PlaySoundEffect(soundKey);
+			Common.PlaySoundEffect("Home:heart");
 		if (overCall != null)
 			overCall();
 	}

@@ -23,7 +23,7 @@ public class PrefabSingleton<T> : MonoBehaviour where T : PrefabSingleton<T>
 		}
 	}
 
-	protected virtual void Awake()
+	void Awake()
 	{
 		if (!mInstance)
 		{

@@ -16,7 +16,6 @@ public class PrincessRole : MonoBehaviour
 		Eyelash
 	}
 
-	public string roleKey;
 	protected Dictionary<E_DressUpType, GameObject> mLocationMaterialsObject = new Dictionary<E_DressUpType, GameObject>();
 
 	protected void Awake()
@@ -56,7 +55,7 @@ public class PrincessRole : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts a T on go for roleKey, replacing another PrincessRole there.
+	/// Puts a T on go, replacing another PrincessRole there (roleKey is not kept).
 	/// </summary>
 	public static T Replace<T>(string roleKey, GameObject go) where T : PrincessRole
 	{
@@ -70,7 +69,6 @@ public class PrincessRole : MonoBehaviour
 			}
 			role = go.AddComponent<T>();
 		}
-		role.roleKey = roleKey;
 		return role;
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Base of the date roles: eats food (eatEvent once done) and speaks conversation lines
 /// (aniEvent(line) once a line ends). canEat is the scene's gate for food.
 /// </summary>
-public class RoleBase : MonoBehaviour
+public abstract class RoleBase : MonoBehaviour
 {
 	public ED_Void eatEvent;
 	public ED_Void_I aniEvent;
@@ -17,9 +17,10 @@ public class RoleBase : MonoBehaviour
 
 	public bool IsBusy { get { return eating || talking; } }
 
-	protected virtual string Voice { get { return "P008:role_"; } }
+	// Sound key prefix of its lines.
+	protected abstract string Voice { get; }
 
-	protected virtual void Awake()
+	void Awake()
 	{
 		if (!anim)
 			anim = GetComponentInChildren<Animation>();

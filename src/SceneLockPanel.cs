@@ -7,7 +7,6 @@ public static class SceneLockPanel
 {
 	public static void Popup(string sceneKey)
 	{
-		Debug.Log("SceneLockPanel.Popup:" + sceneKey);
 		GameObject panel = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("UI Root"), "SceneLockPanel");
 		if (panel)
 		{

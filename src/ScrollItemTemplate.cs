@@ -13,8 +13,8 @@ public class ScrollItemTemplate
 	private static Dictionary<string, ScrollItemTemplate> sRows;
 
 	/// <summary>
-	/// ScrollBase reads the row of every generated item, also for keys the table lacks (prefixes it
-	/// has no name for give keys like "01"): those items are free, so they get an unlocked row.
+	/// The table lists only the locked items: any other key (also keys like "01" that ScrollBase makes
+	/// for prefixes it has no name for) is a free item and gets an unlocked row.
 	/// </summary>
 	public static ScrollItemTemplate Tem(string key)
 	{

@@ -20,7 +20,7 @@ public class ScrollLayer : MonoBehaviour
 	public UIScrollView scrollView;
 	public GameObject dragRoot;
 	public bool vertical = true;
-	public List<ScrollItem> items = new List<ScrollItem>();
+	List<ScrollItem> items = new List<ScrollItem>();
 	bool enable = true;
 
 	public bool Ready { get; private set; }
@@ -45,17 +45,11 @@ public class ScrollLayer : MonoBehaviour
 		{
 			dragRoot = transform.parent ? transform.parent.gameObject : gameObject;
 		}
-		if (items.Count == 0)
-		{
-			items.AddRange(GetComponentsInChildren<ScrollItem>());
-		}
+		items.AddRange(GetComponentsInChildren<ScrollItem>());
 		for (int i = 0; i < items.Count; i++)
 		{
 			items[i].layer = this;
-			if (items[i].index < 0)
-			{
-				items[i].index = i;
-			}
+			items[i].index = i;
 		}
 		WJUtils.OnGetFreeVideoClosed += OnVideoClosed;
 	}

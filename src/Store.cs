@@ -6,12 +6,7 @@ public static class Store
 	// Names double as StoreTemplate keys.
 	public enum StoreType
 	{
-		Spa,
 		Date,
-		W_Dress,
-		W_MakeUp,
-		M_Dress,
-		GetAll,
 	}
 
 	/// <summary>

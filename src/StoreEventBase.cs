@@ -5,27 +5,16 @@ using UnityEngine;
 /// </summary>
 public abstract class StoreEventBase : MonoBehaviour
 {
-	private bool mListening = false;
-
 	protected void Start()
 	{
-		if (mListening)
-		{
-			return;
-		}
-		mListening = true;
 		WJUtils.OnInAppPurchased += OnPurchased;
 		WJUtils.OnGetFreeVideoClosed += OnNotifyGetFreeVideoClose;
 	}
 
 	protected void OnDestroy()
 	{
-		if (mListening)
-		{
-			mListening = false;
-			WJUtils.OnInAppPurchased -= OnPurchased;
-			WJUtils.OnGetFreeVideoClosed -= OnNotifyGetFreeVideoClose;
-		}
+		WJUtils.OnInAppPurchased -= OnPurchased;
+		WJUtils.OnGetFreeVideoClosed -= OnNotifyGetFreeVideoClose;
 	}
 
 	private void OnPurchased(string iapId)

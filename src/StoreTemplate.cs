@@ -5,7 +5,6 @@ using System.Collections.Generic;
 /// </summary>
 public class StoreTemplate
 {
-	public string Key;
 	public string IapId;
 
 	private static Dictionary<string, StoreTemplate> sRows;
@@ -22,7 +21,7 @@ public class StoreTemplate
 			{
 				if (f.Length >= 2)
 				{
-					sRows[f[0]] = new StoreTemplate { Key = f[0], IapId = f[1] };
+					sRows[f[0]] = new StoreTemplate { IapId = f[1] };
 				}
 			}
 		}

@@ -43,8 +43,7 @@ public class AppStartTests : EngineTest
 		Assert.DoesNotContain(WJUtils.Requests, r => r.StartsWith("UpdateMoreGameData"));
 
 		EngineHost.SetPaused(true);
-		typeof(ApplicationScene).GetField("mEnterBackgroundTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-			.SetValue(app, DateTime.Now.AddSeconds(-91));
+		Field(typeof(ApplicationScene), "mEnterBackgroundTime").SetValue(app, DateTime.Now.AddSeconds(-91));
 		EngineHost.SetPaused(false);
 		Assert.Contains(WJUtils.Requests, r => r.StartsWith("UpdateMoreGameData"));
 		Assert.Contains(WJUtils.Requests, r => r.StartsWith("CheckRatingOnStartup"));

@@ -10,17 +10,12 @@ public class DanceTests : EngineTest
 	static T BuildStage<T>(out GameObject ui) where T : DirectorManual
 	{
 		ui = new GameObject("UI Root");
-		GameObject cam = Scenes.Child(ui, "Camera", 0f, 0f, -10f);
-		cam.tag = "MainCamera";
-		Camera c = cam.AddComponent<Camera>();
-		c.orthographic = true;
-		c.orthographicSize = 384f;
-		cam.AddComponent<UICamera>();
+		UiCamera(ui).tag = "MainCamera";
 		new GameObject("PMiniGame").AddComponent<PMiniGame>().pageNumber = PageNumber.DanceScene;
 		new GameObject("RoleCamera").AddComponent<AnimationCamera>();
 		GameObject role = new GameObject("Role");
 		role.AddComponent<Animator>();
-		Scenes.Child(role, "Star").SetActive(false);
+		Child(role, "Star").SetActive(false);
 		GameObject fire = new GameObject("FireWork");
 		fire.SetActive(false);
 		new GameObject("ActiveObject").AddComponent<ActiveObject>().activeList.List.Add(new ActiveObject.ActiveOption { listName = "Dance", objList = { fire } });
@@ -31,21 +26,21 @@ public class DanceTests : EngineTest
 
 	static GameObject Button(GameObject parent, string name, float x, float y, EventDelegate.Callback call)
 	{
-		GameObject go = Scenes.Child(parent, name, x, y);
-		go.AddComponent<BoxCollider>().size = new Vector3(60f, 60f, 1f);
+		GameObject go = Child(parent, name, x, y);
+		Pad(go, 60f);
 		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(call));
 		return go;
 	}
 
 	static ScrollLayer Layer(GameObject ui, string name, params string[] keys)
 	{
-		ScrollLayer layer = Scenes.Child(ui, name, 400f).AddComponent<ScrollLayer>();
+		ScrollLayer layer = Child(ui, name, 400f).AddComponent<ScrollLayer>();
 		layer.gameObject.AddComponent<KeepSideWidget>();
 		for (int k = 0; k < keys.Length; k++)
 		{
-			GameObject icon = Scenes.Child(Scenes.Child(layer.gameObject, keys[k], 0f, 150f - 150f * k), "Icon");
+			GameObject icon = Child(Child(layer.gameObject, keys[k], 0f, 150f - 150f * k), "Icon");
 			icon.AddComponent<UISprite>().spriteName = "icon" + k;
-			icon.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+			Pad(icon, 100f);
 			icon.transform.parent.gameObject.AddComponent<ScrollItem>();
 		}
 		return layer;
@@ -56,17 +51,17 @@ public class DanceTests : EngineTest
 		GameObject ui;
 		SceneManual m = new GameObject("SceneManual").AddComponent<SceneManual>();
 		m.roleController = BuildStage<DirectorManual>(out ui);
-		m.bar = Scenes.Child(Scenes.Child(ui, "Screen_Top", 0f, 300f), "Bar").AddComponent<DisplayBar>();
+		m.bar = Child(Child(ui, "Screen_Top", 0f, 300f), "Bar").AddComponent<DisplayBar>();
 		m.bar.gameObject.AddComponent<KeepSideWidget>();
 		m.bar.runSliderEffect = true;
 		m.bar.close = Resources.Load("Prefabs/Close") as GameObject;
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject slot = Scenes.Child(m.bar.gameObject, "Item" + (i + 1), -398f + 113f * i, -60f, 1f);
-			slot.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
-			RadioSlider rs = slot.AddComponent<BarItem>().userData = Scenes.Child(slot, "Slider").AddComponent<RadioSlider>();
-			rs.forground = Scenes.Child(rs.gameObject, "Fill").AddComponent<UISprite>();
-			rs.thumb = Scenes.Child(rs.gameObject, "Thumb").AddComponent<ThumbFollow>();
+			GameObject slot = Child(m.bar.gameObject, "Item" + (i + 1), -398f + 113f * i, -60f, 1f);
+			Pad(slot, 100f);
+			RadioSlider rs = slot.AddComponent<BarItem>().userData = Child(slot, "Slider").AddComponent<RadioSlider>();
+			rs.forground = Child(rs.gameObject, "Fill").AddComponent<UISprite>();
+			rs.thumb = Child(rs.gameObject, "Thumb").AddComponent<ThumbFollow>();
 		}
 		m.scrollLayer = Layer(ui, "Moves", "Moveprincess_01", "Moveprincess_02", "Moveprincess_03");
 		m.container = Layer(ui, "Effects", "Star");
@@ -74,8 +69,8 @@ public class DanceTests : EngineTest
 		next.AddComponent<UISprite>();
 		next.GetComponent<BoxCollider>().size = Vector3.zero;
 		m.nextBtn = next.AddComponent<KeepSideWidget>();
-		Scenes.Child(ui, "NullPop").AddComponent<NullPop>();
-		GameObject popGo = Scenes.Child(ui, "SavePop");
+		Child(ui, "NullPop").AddComponent<NullPop>();
+		GameObject popGo = Child(ui, "SavePop");
 		popGo.SetActive(false);
 		SavePop pop = popGo.AddComponent<SavePop>();
 		pop.manual = m;
@@ -101,8 +96,7 @@ public class DanceTests : EngineTest
 		{
 			go.name = "Close";
 			go.AddComponent<UIButton>();
-			go.AddComponent<BoxCollider>().center = new Vector3(0f, 0f, -1f);
-			go.GetComponent<BoxCollider>().size = new Vector3(30f, 30f, 1f);
+			Pad(go, 30f).center = new Vector3(0f, 0f, -1f);
 		});
 	}
 

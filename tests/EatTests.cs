@@ -9,11 +9,6 @@ public class EatTests : EngineTest
 		EngineHost.RegisterPrefab("Entities/Items/Prefab/drink", go => Cup(go, 1f));
 	}
 
-	static GameObject Child(GameObject p, string name, float x = 0f, float y = 0f, float z = 0f)
-	{
-		return Scenes.Child(p, name, x, y, z);
-	}
-
 	static T Box<T>(GameObject go, float size) where T : Component
 	{
 		go.AddComponent<BoxCollider>().size = new Vector3(size, size, size);

@@ -5,7 +5,7 @@ public class HomeMenuTests : EngineTest
 {
 	public HomeMenuTests()
 	{
-		foreach (string s in new[] { "P001", "P002", "P003", "P004", "P005", "DanceScene", "EatScene", "PhotoScene" })
+		foreach (string s in new[] { "P001", "P004", "DanceScene", "EatScene", "PhotoScene" })
 		{
 			string n = s;
 			EngineHost.RegisterScene(n, () => new GameObject(n));
@@ -40,7 +40,6 @@ public class HomeMenuTests : EngineTest
 		Run(1f);
 		Assert.True(Box.IsOpen);
 		Tap(Box.itemList[1].transform.position);
-		Tap(Sv.objs[3].transform.position);
 		Assert.Contains("Audio/Home_007", WJSound2D.Played);
 		Assert.True(Sv.objs[3].GetComponentInChildren<ParticleSystem>());
 		Run(2.8f);

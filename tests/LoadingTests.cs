@@ -12,6 +12,7 @@ public class LoadingTests : EngineTest
 		Run(0.1f);
 		Assert.True(GameObject.Find("LoadingScene"));
 		Assert.True(GameObject.Find("TitleCg"));
+		Assert.True(GameObject.Find("Loading").GetComponent<Animation>().IsPlaying("open"));
 		LoadingScene.GotoScene("TitleCg");
 		Run(1.2f);
 		Assert.Equal("LoadingBlankScene", Application.loadedLevelName);
@@ -48,7 +49,7 @@ public class LoadingTests : EngineTest
 		LoadingScene.GotoScene("Main");
 		Run(0.1f);
 		LoadingCameraFade fade = GameObject.Find("Camera").GetComponent<LoadingCameraFade>();
-		Material mat = (Material)typeof(LoadingCameraFade).GetField("mMat", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(fade);
+		Material mat = (Material)Field(typeof(LoadingCameraFade), "mMat").GetValue(fade);
 		Run(0.4f);
 		Assert.InRange(mat.color.a, 0.2f, 0.8f);
 		Run(3f);

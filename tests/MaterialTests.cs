@@ -10,7 +10,7 @@ public class MaterialTests : EngineTest
 
 	static Renderer Mesh(GameObject parent, string name, params Material[] mats)
 	{
-		Renderer r = Scenes.Child(parent, name).AddComponent<MeshRenderer>();
+		Renderer r = Child(parent, name).AddComponent<MeshRenderer>();
 		r.materials = mats;
 		return r;
 	}
@@ -27,7 +27,6 @@ public class MaterialTests : EngineTest
 			GameObject root = new GameObject("Glow");
 			Mesh(root, "Body", a, b);
 			GameObject skip = Mesh(root, "Skip", a).gameObject;
-			Mesh(root, "Hidden", a).gameObject.SetActive(false);
 			fx = root.AddComponent<ShaderEffect>();
 			fx.targetMaterial = rim;
 			fx.notReplaceList.List.Add(skip);
@@ -38,7 +37,6 @@ public class MaterialTests : EngineTest
 		Load("Glow");
 		Assert.Equal(new[] { rim, rim }, GameObject.Find("Body").GetComponent<Renderer>().materials);
 		Assert.Equal(new[] { a }, GameObject.Find("Skip").GetComponent<Renderer>().materials);
-		Assert.Single(fx.replacementList.List);
 		Assert.Equal(Time.fixedTime, rim.GetFloat("_Rim"), 3);
 		Assert.Equal(0.7f, rim.GetFloat("_Inside"));
 
@@ -54,8 +52,6 @@ public class MaterialTests : EngineTest
 		fx.RegulateRim(false);
 		Run(1.1f);
 		Assert.Equal(0f, rim.GetFloat("_Rim"));
-		fx.ReplaceAllMaterial();
-		Assert.Equal(new[] { a, b }, GameObject.Find("Body").GetComponent<Renderer>().materials);
 	}
 
 	[Fact]

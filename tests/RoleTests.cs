@@ -8,12 +8,12 @@ public class RoleTests : EngineTest
 	// A dressed role as a scene holds it: its watch point, a 5-slot face renderer, an outfit part, its animator.
 	static GameObject Role(GameObject parent, string name, float x = 0f)
 	{
-		GameObject role = Scenes.Child(parent, name, x);
-		Scenes.Child(role, "CameraWatch", 0f, 1.5f);
-		Scenes.Child(role, "Eyelash").AddComponent<MeshRenderer>().materials = new Material[5] { new Material((Shader)null), null, null, null, new Material((Shader)null) };
-		GameObject dress = Scenes.Child(role, "Dress");
-		Scenes.Child(dress, "Red");
-		Scenes.Child(dress, "Blue").SetActive(false);
+		GameObject role = Child(parent, name, x);
+		Child(role, "CameraWatch", 0f, 1.5f);
+		Child(role, "Eyelash").AddComponent<MeshRenderer>().materials = new Material[5] { new Material((Shader)null), null, null, null, new Material((Shader)null) };
+		GameObject dress = Child(role, "Dress");
+		Child(dress, "Red");
+		Child(dress, "Blue").SetActive(false);
 		role.AddComponent<Animator>();
 		role.AddComponent<CustomAnimator>();
 		P001Role.Replace(role);
@@ -29,7 +29,7 @@ public class RoleTests : EngineTest
 			ai.agent = ai.GetComponent<NavMeshAgent>();
 			ai.rolePairs = new[] { Role(ai.gameObject, "Role1") };
 			if (target.HasValue)
-				ai.target = Scenes.Child(null, "Target", target.Value.x).transform;
+				ai.target = Child(null, "Target", target.Value.x).transform;
 		});
 		Load("Walk");
 		return ai;
@@ -41,7 +41,7 @@ public class RoleTests : EngineTest
 		GameObject role = null;
 		EngineHost.RegisterScene("Role", () =>
 		{
-			GameObject cam = Scenes.Child(null, "Main Camera", 0f, 1.5f, -5f);
+			GameObject cam = Child(null, "Main Camera", 0f, 1.5f, -5f);
 			cam.tag = "MainCamera";
 			cam.AddComponent<Camera>();
 			cam.AddComponent<UICamera>();
@@ -76,9 +76,9 @@ public class RoleTests : EngineTest
 				tc.midMode = mid;
 				tc.rolePairs = new[] { Role(tc.gameObject, "Role1", -2f), Role(tc.gameObject, "Role2", 2f) };
 				tc.rolePairs[1].transform.rotation = Quaternion.Euler(0f, 30f, 0f);
-				tc.prince = Scenes.Child(null, "Prince", 0f, 0f, 4f);
-				Scenes.Child(tc.prince, "PrinceWatch", 0f, 2f);
-				Scenes.Child(tc.gameObject, "Camera", 0f, 2f, -6f).AddComponent<AnimationCamera>();
+				tc.prince = Child(null, "Prince", 0f, 0f, 4f);
+				Child(tc.prince, "PrinceWatch", 0f, 2f);
+				Child(tc.gameObject, "Camera", 0f, 2f, -6f).AddComponent<AnimationCamera>();
 			});
 			Load("Stage");
 			Assert.False(tc.rolePairs[0].activeSelf);
@@ -137,18 +137,18 @@ public class RoleTests : EngineTest
 		GameObject self = null, other = null;
 		EngineHost.RegisterScene("Pins", () =>
 		{
-			self = Scenes.Child(null, "Self", 1f, 2f, 3f);
+			self = Child(null, "Self", 1f, 2f, 3f);
 			self.AddComponent<KeepCoordinate>();
-			other = Scenes.Child(null, "Other", 1f, 2f, 3f);
-			KeepCoordinate k = Scenes.Child(null, "Keeper").AddComponent<KeepCoordinate>();
+			other = Child(null, "Other", 1f, 2f, 3f);
+			KeepCoordinate k = Child(null, "Keeper").AddComponent<KeepCoordinate>();
 			k.target = other;
 			k.axis = KeepCoordinate.Axis.ZAXIS;
 			self.AddComponent<ChangeSpring>().destDynamic = 0.5f;
-			Scenes.Child(self, "Bone").AddComponent<SpringSkeleton>();
+			Child(self, "Bone").AddComponent<SpringSkeleton>();
 		});
 		Load("Pins");
 		self.transform.position = other.transform.position = new Vector3(5f, 7f, 9f);
-		Scenes.Child(self, "Late").AddComponent<SpringSkeleton>();
+		Child(self, "Late").AddComponent<SpringSkeleton>();
 		Run(0.05f);
 		Assert.Equal(new Vector3(5f, 2f, 9f), self.transform.position);
 		Assert.Equal(new Vector3(5f, 7f, 3f), other.transform.position);

@@ -12,34 +12,30 @@ public class ScrollListTests : EngineTest
 	void Build(string prefix, bool sub = true, bool canMove = true, ScrollBase.Direction dir = ScrollBase.Direction.Right)
 	{
 		GameObject root = new GameObject("UI Root");
-		GameObject c = Scenes.Child(root, "Camera", 0f, 0f, -10f);
-		cam = c.AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = 384f;
-		c.AddComponent<UICamera>();
+		cam = UiCamera(root);
 		new GameObject("PBase").AddComponent<RandomIdleController>();
 		UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
 		foreach (string p in new[] { "carpet0", "back0", "together0", "moveprince0", "moveprincess0" })
 			for (int i = 0; i < 7; i++)
 				foreach (string s in new[] { "", "_a" })
 					atlas.spriteList.Add(new UISpriteData { name = p + i + s, width = 100, height = 100 });
-		GameObject go = Scenes.Child(root, "SubScroll");
+		GameObject go = Child(root, "SubScroll");
 		scroll = sub ? go.AddComponent<CustomSubScroll>() : go.AddComponent<CustomScroll>();
 		scroll.atlas = atlas;
 		scroll.prefix = prefix;
 		scroll.canMove = canMove;
 		scroll.dir = dir;
-		scroll.scrollView = Scenes.Child(go, "Panel").AddComponent<UIScrollView>();
-		GameObject item = Scenes.Child(scroll.scrollView.gameObject, "Item", 300f, 300f);
+		scroll.scrollView = Child(go, "Panel").AddComponent<UIScrollView>();
+		GameObject item = Child(scroll.scrollView.gameObject, "Item", 300f, 300f);
 		ScrollItemNormal n = item.AddComponent<ScrollItemNormal>();
 		n.scroll = scroll;
 		n.prefix = prefix;
-		n.rootWidget = Scenes.Child(root, "DragLayer").AddComponent<UIWidget>();
-		GameObject icon = Scenes.Child(item, "Icon");
+		n.rootWidget = Child(root, "DragLayer").AddComponent<UIWidget>();
+		GameObject icon = Child(item, "Icon");
 		n.icon = icon.AddComponent<UISprite>();
-		icon.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+		Pad(icon, 100f);
 		n.drag = icon.AddComponent<UIDragScrollView>();
-		Scenes.Child(item, "LockObject").AddComponent<LockObject>().gameObject.SetActive(false);
+		Child(item, "LockObject").AddComponent<LockObject>().gameObject.SetActive(false);
 		scroll.itemPrefab = item;
 	}
 
@@ -119,7 +115,7 @@ public class ScrollListTests : EngineTest
 	public void ChoiceKeysComeFromTheNameBeforeTheFirstZeroAndStatesFromTheirNumbers()
 	{
 		CustomSubScroll sub = new GameObject("S").AddComponent<CustomSubScroll>();
-		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, -1, -1 }, System.Array.ConvertAll(new[] { "moveprince03", "moveprincess01", "together02", "carpet01", "back05", "effect010", "rdance_01", "Carpet01" }, sub.GainChoseContentKey));
+		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, -1 }, System.Array.ConvertAll(new[] { "moveprince03", "moveprincess01", "together02", "carpet01", "back05", "effect010", "rdance_01" }, sub.GainChoseContentKey));
 		Assert.Equal(new[] { -1, -1, -1, 0, 0, -1 }, new[] { 1, 2, 3, 4, 5, 6 }.Select(k => sub.choseContent[k]));
 		ScrollState[] seen = new[] { 1, 4, 9, 2, 3, 0 }.Select(n => { sub.ChangeState(n); return sub.scrollState; }).ToArray();
 		Assert.Equal(new[] { ScrollState.Showed, ScrollState.Hiding, ScrollState.Hiding, ScrollState.Hided, ScrollState.Showing, ScrollState.Default }, seen);

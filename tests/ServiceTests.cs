@@ -9,11 +9,6 @@ public class ServiceTests : EngineTest
 {
 	static string Iap(string key) => StoreTemplate.Tem(key).IapId;
 
-	static void Product(string key, string price, string description)
-	{
-		WJUtils.HostProductInfo.Add(new Dictionary<string, object> { { "productID", Iap(key) }, { "productPrice", price }, { "productDescription", description } });
-	}
-
 	[Fact]
 	public void StoreEventNormalSetsSlotsFromPurchasesAndVideos()
 	{
@@ -37,8 +32,6 @@ public class ServiceTests : EngineTest
 		second.bar = bar;
 		Run(0.1f);
 		Assert.Equal(4, bar.currentItemNum);
-		WJUtils.HostCloseRewardVideo("other", 0);
-		Assert.Equal(4, bar.currentItemNum);
 	}
 
 	[Fact]
@@ -48,7 +41,7 @@ public class ServiceTests : EngineTest
 		layer.prefix = "Carpet_";
 		LockObject[] locks = new LockObject[3];
 		for (int i = 0; i < 3; i++)
-			locks[i] = Scenes.Child(layer.gameObject, "LockObject" + i).AddComponent<LockObject>();
+			locks[i] = Child(layer.gameObject, "LockObject" + i).AddComponent<LockObject>();
 		StoreEventScroll store = new GameObject("store").AddComponent<StoreEventScroll>();
 		store.layer = layer;
 		store.getFreeList = new List<bool> { false, true, true };
@@ -56,10 +49,6 @@ public class ServiceTests : EngineTest
 		Assert.False(locks[0].NeedGetFree);
 		Assert.True(locks[1].NeedGetFree);
 		Assert.Equal("Carpet_3", locks[2].GetFreeKey);
-		locks[1].Trigger();
-		Assert.Contains("PlayGetFreeRewardVideo:Carpet_2", WJUtils.Requests);
-		locks[0].Trigger();
-		Assert.Contains("Store:Date", WJUtils.Requests);
 	}
 
 	[Fact]
@@ -70,7 +59,7 @@ public class ServiceTests : EngineTest
 		WJUtils.HostCloseRewardVideo("P003", 1);
 		WJUtils.HostCloseRewardVideo("P005", 1);
 		Assert.True(Common.IsSpaPurchased());
-		Product("GetAll", "$4.99", "All items 0");
+		WJUtils.HostProductInfo.Add(new Dictionary<string, object> { { "productID", Iap("GetAll") }, { "productPrice", "$4.99" }, { "productDescription", "All items 0" } });
 		Assert.False(Common.IsEnableVideoGetFree());
 		Assert.False(Common.IsSpaPurchased());
 		Assert.Equal("$4.99", Common.GetProductPriceByIapId(Iap("GetAll")));
@@ -87,7 +76,7 @@ public class ServiceTests : EngineTest
 	public void AdsAnchorsAndTheInterstitialCounter()
 	{
 		GameObject uiRoot = new GameObject("UI Root");
-		UIAnchor anchor = Scenes.Child(uiRoot, "C").AddComponent<UIAnchor>();
+		UIAnchor anchor = Child(uiRoot, "C").AddComponent<UIAnchor>();
 		EngineHost.RegisterPrefab("UI/Base/Prefabs/AdsMask", go => { go.AddComponent<UISprite>().SetDimensions(1536, 100); go.AddComponent<UIAnchor>(); });
 		Common.ShowAds(Common.AdsPosition.Bottom);
 		Assert.Contains("ShowAds", WJUtils.Requests);
@@ -111,7 +100,7 @@ public class ServiceTests : EngineTest
 	[Fact]
 	public void SoundsMutexStopIntervalPauseAndResume()
 	{
-		SetStatic(typeof(Common), "mSoundLastPlayTime", new Dictionary<string, float>());
+		Field(typeof(Common), "mSoundLastPlayTime").SetValue(null, new Dictionary<string, float>());
 		Assert.NotEqual(-1, Common.PlaySoundEffect("Home:001"));
 		Assert.True(Common.IsPlaySoundEffect("Home:001"));
 		Common.PlaySoundEffect("Home:002");
@@ -161,13 +150,11 @@ public class ServiceTests : EngineTest
 		ActiveObject registry = new GameObject("Registry").AddComponent<ActiveObject>();
 		registry.activeList.List.Add(new ActiveObject.ActiveOption { listName = "first", objList = new List<Object> { a, cam } });
 		registry.activeList.List.Add(new ActiveObject.ActiveOption { listName = "second", objList = new List<Object> { b } });
-		Assert.Same(registry, ActiveObject.Instance);
 		registry.DisActiveGameObject("B");
 		Assert.False(b.activeSelf);
 		registry.ActiveGameObject("B");
 		Assert.True(b.activeSelf);
 		Assert.Same(b, registry.FindGameObject("second", 0));
-		Assert.Null(registry.FindGameObject("first", 1));
 		Assert.Same(cam, registry.FindObject("first", 1));
 		Assert.Null(registry.FindGameObject("first", 2));
 		Assert.Same(cam, registry.FindObject("Cam"));

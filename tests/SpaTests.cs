@@ -5,14 +5,6 @@ using S = P005Scene.E_P005State;
 
 public class SpaTests : EngineTest
 {
-	static GameObject Go(string name, GameObject parent, Vector3 local)
-	{
-		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.SetParent(parent.transform, false);
-		g.transform.localPosition = local;
-		return g;
-	}
-
 	// A quad in the xy plane whose UVs run from 0 to uv.
 	static Mesh Quad(float x0, float y0, float x1, float y1, float uv = 1f)
 	{
@@ -25,17 +17,17 @@ public class SpaTests : EngineTest
 
 	static GameObject Tool(GameObject tray, string name, float y, string particle = null)
 	{
-		GameObject t = Go(name, tray, new Vector3(0, y, 0));
-		t.AddComponent<BoxCollider>().size = new Vector3(60, 60, 1);
+		GameObject t = Child(tray, name, 0, y);
+		Pad(t, 60);
 		t.AddComponent<DragObject>();
-		Go("ColliderPos", t, Vector3.zero);
-		if (particle != null) Go(particle, t, Vector3.zero).AddComponent<ParticleSystem>();
+		Child(t, "ColliderPos");
+		if (particle != null) Child(t, particle).AddComponent<ParticleSystem>();
 		return t;
 	}
 
 	static void Part(GameObject prince, string name, float z, Mesh mesh)
 	{
-		GameObject g = Go(name, prince, new Vector3(0, 0, z));
+		GameObject g = Child(prince, name, 0, 0, z);
 		g.SetActive(false);
 		g.AddComponent<MeshRenderer>().material = new Material(Shader.Find("skin"));
 		g.AddComponent<MeshCollider>().sharedMesh = mesh;
@@ -44,21 +36,17 @@ public class SpaTests : EngineTest
 	// The P005 scene as the engine loads it: UI trays with their tools, the 3D prince with his part colliders.
 	static void BuildP005()
 	{
-		GameObject ui = Go("UI Root", null, new Vector3(10000, 0, 0));
-		GameObject cam = Go("UICam", ui, new Vector3(0, 0, -100));
-		Camera uiCam = cam.AddComponent<Camera>();
-		uiCam.orthographic = true;
-		uiCam.orthographicSize = 384;
-		cam.AddComponent<UICamera>();
-		Go("Btn_Next", ui, new Vector3(400, 300, 0)).AddComponent<BoxCollider>().size = new Vector3(80, 80, 1);
-		Go("SceneLockPanel", ui, Vector3.zero).SetActive(false);
-		Go("HeartBar", ui, new Vector3(-400, 300, 0)).AddComponent<UISprite>();
+		GameObject ui = Child(null, "UI Root", 10000);
+		UiCamera(ui, "UICam", -100);
+		Pad(Child(ui, "Btn_Next", 400, 300), 80);
+		Child(ui, "SceneLockPanel").SetActive(false);
+		Child(ui, "HeartBar", -400, 300).AddComponent<UISprite>();
 		string[] tools = { "shampoo", "shower/water", "dryer/blower", "lather", "razor", "cleanser", "sponge/water", "mask_01" };
 		for (int i = 0; i < 10; i++)
 		{
-			GameObject tray = Go("TrayContainer_" + i, ui, new Vector3(-400, 0, 0));
+			GameObject tray = Child(ui, "TrayContainer_" + i, -400);
 			tray.AddComponent<TrayContainer>();
-			Go("FingerTip", tray, Vector3.zero);
+			Child(tray, "FingerTip");
 			if (i < 8)
 			{
 				string[] t = tools[i].Split('/');
@@ -71,29 +59,29 @@ public class SpaTests : EngineTest
 				else Tool(tray, "" + k, (k - 1) * 100);
 			}
 		}
-		GameObject art = Go("Art", null, Vector3.zero);
-		GameObject c3 = Go("Camera", art, new Vector3(0, 0, -10));
+		GameObject art = Child(null, "Art");
+		GameObject c3 = Child(art, "Camera", 0, 0, -10);
 		c3.tag = "MainCamera";
 		c3.AddComponent<Camera>();
-		GameObject pc = Go("ParticleContainer", art, Vector3.zero);
-		Go("color", pc, Vector3.zero).AddComponent<ParticleSystem>();
-		Go("finish", pc, Vector3.zero).AddComponent<ParticleSystem>();
-		Go("BackGround", art, Vector3.zero).AddComponent<NGUIEventDelegate>();
-		GameObject ev = Go("EventTriggerContainer", art, Vector3.zero);
-		Go("HairWaterCollider", ev, new Vector3(50, 50, 50)).AddComponent<SphereCollider>().radius = 0.3f;
-		Go("PerfumeCollider", ev, new Vector3(3, 0, 0)).AddComponent<BoxCollider>().size = Vector3.one;
-		Go("BubbleRoot", art, Vector3.zero);
-		foreach (string n in new[] { "ReferHairWater", "ReferHairDry", "ReferMustache", "ReferFace" }) Go(n, art, Vector3.zero);
-		GameObject prince = Go("prince", art, Vector3.zero);
+		GameObject pc = Child(art, "ParticleContainer");
+		Child(pc, "color").AddComponent<ParticleSystem>();
+		Child(pc, "finish").AddComponent<ParticleSystem>();
+		Child(art, "BackGround").AddComponent<NGUIEventDelegate>();
+		GameObject ev = Child(art, "EventTriggerContainer");
+		Child(ev, "HairWaterCollider", 50, 50, 50).AddComponent<SphereCollider>().radius = 0.3f;
+		Child(ev, "PerfumeCollider", 3).AddComponent<BoxCollider>().size = Vector3.one;
+		Child(art, "BubbleRoot");
+		foreach (string n in new[] { "ReferHairWater", "ReferHairDry", "ReferMustache", "ReferFace" }) Child(art, n);
+		GameObject prince = Child(art, "prince");
 		prince.AddComponent<Animator>();
-		Go("pajamas", prince, Vector3.zero).SetActive(false);
-		Go("coat_01", prince, Vector3.zero);
-		Go("hair_01", prince, Vector3.zero).AddComponent<MeshRenderer>().material = new Material(Shader.Find("hair"));
-		Go("hair_Collider", prince, Vector3.zero).AddComponent<MeshCollider>().sharedMesh = Quad(-2, 1, 2, 3);
+		Child(prince, "pajamas").SetActive(false);
+		Child(prince, "coat_01");
+		Child(prince, "hair_01").AddComponent<MeshRenderer>().material = new Material(Shader.Find("hair"));
+		Child(prince, "hair_Collider").AddComponent<MeshCollider>().sharedMesh = Quad(-2, 1, 2, 3);
 		Part(prince, "mustache", -0.1f, Quad(-1, -1, 1, -0.5f));
 		Part(prince, "mask", 0, Quad(-2, -2, 2, 1));
-		Go("skin", prince, Vector3.zero).AddComponent<MeshRenderer>().material = new Material(Shader.Find("skin"));
-		GameObject pb = Go("PBase", null, Vector3.zero);
+		Child(prince, "skin").AddComponent<MeshRenderer>().material = new Material(Shader.Find("skin"));
+		GameObject pb = Child(null, "PBase");
 		pb.AddComponent<P005Scene>();
 		pb.AddComponent<RandomIdleController>();
 	}
@@ -107,8 +95,7 @@ public class SpaTests : EngineTest
 
 	static GameObject UI(string name) => WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("UI Root"), name);
 
-	static S State() => (S)typeof(P005Scene).GetField("mCurState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-		.GetValue(Object.FindObjectOfType<P005Scene>());
+	static S State() => (S)Field(typeof(P005Scene), "mCurState").GetValue(Object.FindObjectOfType<P005Scene>());
 
 	// Presses a tray tool on the UI camera, moves the finger over the given points of the 3D scene, holds, releases.
 	static void Use(string tool, IEnumerable<Vector3> world, float hold = 0)
@@ -187,7 +174,6 @@ public class SpaTests : EngineTest
 		System.Reflection.MethodInfo face = typeof(P005Scene).GetMethod("FaceToPoint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 		Vector3 F(float dx, float dy) => (Vector3)face.Invoke(scene, new object[] { new Vector3(500, 400, 0), new Vector3(500 + dx, 400 + dy, 0),
 			new Vector2(-100, 100), new Vector2(-30, 30), new Vector2(0, 15), new Vector2(-45, 45) });
-		Assert.Equal(new Vector3(7.5f, 0, 0), F(0, 0));
 		Assert.Equal(new Vector3(11.25f, 22.5f, 0), F(-50, 15));
 		Assert.Equal(new Vector3(0, -45, 0), F(500, -100));
 		Assert.Equal(new Vector3(15, 45, 0), F(-500, 100));

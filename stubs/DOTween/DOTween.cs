@@ -10,34 +10,40 @@ namespace DG.Tweening
 		public static Sequence Sequence() { return new Sequence(); }
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
 		{
-			return Tweener.Make(new Tw(), null, duration, getter, setter, endValue, Lerp.F);
+			return ShortcutExtensions.Do(null, duration, getter, setter, endValue, Lerp.F);
 		}
 	}
 
 	public static class ShortcutExtensions
 	{
-		static Tweener Do<V>(object target, float duration, DOGetter<V> get, DOSetter<V> put, V end, System.Func<V, V, float, V> lerp)
+		// A tween from the value get() reads when it starts to end, written through put.
+		internal static Tweener Do<V>(object target, float duration, DOGetter<V> get, DOSetter<V> put, V end, System.Func<V, V, float, V> lerp)
 		{
-			return Tweener.Make(new Tw(), target, duration, get, put, end, lerp);
+			V a = default(V);
+			var t = new Tweener { target = target, duration = duration };
+			t.init += () => a = get();
+			t.set += x => put(lerp(a, end, x));
+			TweenRunner.Add(t);
+			return t;
 		}
 
-		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
 		{
 			return Do(target, duration, () => target.position, v => target.position = v, endValue, Lerp.V3);
 		}
-		public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+		public static Tweener DOMoveX(this Transform target, float endValue, float duration)
 		{
 			return Do(target, duration, () => target.position.x, v => { var p = target.position; p.x = v; target.position = p; }, endValue, Lerp.F);
 		}
-		public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+		public static Tweener DOMoveY(this Transform target, float endValue, float duration)
 		{
 			return Do(target, duration, () => target.position.y, v => { var p = target.position; p.y = v; target.position = p; }, endValue, Lerp.F);
 		}
-		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
 		{
 			return Do(target, duration, () => target.localPosition, v => target.localPosition = v, endValue, Lerp.V3);
 		}
-		public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+		public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
 		{
 			return Do(target, duration, () => target.localPosition.x, v => { var p = target.localPosition; p.x = v; target.localPosition = p; }, endValue, Lerp.F);
 		}

@@ -10,11 +10,9 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening
 {
-	using DG.Tweening.Core;
-
 	public delegate void TweenCallback();
 
-	public enum Ease { Unset = 0, Linear = 1, InOutSine = 4, OutQuad = 6, InCubic = 8, InOutCubic = 10, InBack = 26, OutBack = 27, InOutBack = 28 }
+	public enum Ease { Linear, InOutSine, OutQuad, InCubic, InOutCubic, InBack, OutBack, InOutBack }
 
 	// A timeline of `duration` seconds after `delay`, played `loops` times (-1 forever), eased.
 	public abstract class Tween
@@ -85,26 +83,14 @@ namespace DG.Tweening
 	}
 
 	// Interpolates one or more values from their start (read when the tween starts) to their ends.
-	public abstract class Tweener : Tween
+	public class Tweener : Tween
 	{
 		internal System.Action init;
 		internal System.Action<float> set;
+		internal Tweener() { }
 		internal override void Startup() { if (init != null) init(); }
 		internal override void Apply(float x) { if (set != null) set(x); }
-
-		internal static T Make<T, V>(T t, object target, float duration, DOGetter<V> get, DOSetter<V> put, V end, System.Func<V, V, float, V> lerp) where T : Tweener
-		{
-			V a = default(V);
-			t.target = target;
-			t.duration = duration;
-			t.init += () => a = get();
-			t.set += x => put(lerp(a, end, x));
-			TweenRunner.Add(t);
-			return t;
-		}
 	}
-
-	internal sealed class Tw : Tweener { }
 
 	// Drives its children and callbacks on its own timeline; children do not run on their own.
 	public sealed class Sequence : Tween
@@ -204,7 +190,6 @@ namespace DG.Tweening
 	internal static class Lerp
 	{
 		internal static float F(float a, float b, float x) { return a + (b - a) * x; }
-		internal static Vector2 V2(Vector2 a, Vector2 b, float x) { return new Vector2(F(a.x, b.x, x), F(a.y, b.y, x)); }
 		internal static Vector3 V3(Vector3 a, Vector3 b, float x) { return a + (b - a) * x; }
 		internal static Quaternion Q(Quaternion a, Quaternion b, float x) { return Quaternion.Slerp(a, b, x); }
 		internal static Color C(Color a, Color b, float x) { return new Color(F(a.r, b.r, x), F(a.g, b.g, x), F(a.b, b.b, x), F(a.a, b.a, x)); }

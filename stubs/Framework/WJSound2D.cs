@@ -7,10 +7,8 @@ public static class WJSound2D
 	public class PlayingEffectInfo
 	{
 		public int id;
-		public string path;
 		public AudioSource source;
 		public bool paused;
-		internal float startsAt;
 	}
 
 	public static List<string> Played = new List<string>();
@@ -33,12 +31,12 @@ public static class WJSound2D
 		return holder;
 	}
 
-	// Drops finished or destroyed effects (their AudioSource goes too).
+	// Drops finished or destroyed effects (their AudioSource goes too). A delayed source already counts as playing.
 	static void Purge()
 	{
 		foreach (PlayingEffectInfo e in new List<PlayingEffectInfo>(effects.Values))
 		{
-			if (e.source != null && (e.paused || e.source.isPlaying || Time.time < e.startsAt)) continue;
+			if (e.source != null && (e.paused || e.source.isPlaying)) continue;
 			effects.Remove(e.id);
 			if (e.source != null) Object.Destroy(e.source);
 		}
@@ -47,16 +45,14 @@ public static class WJSound2D
 	public static int PlayEffect(string path, bool loop, float volume, float delay)
 	{
 		Played.Add(path);
-		AudioClip clip = Resources.Load<AudioClip>(path);
-		if (clip == null) return -1;
 		GameObject go = Holder();
 		Purge();
 		AudioSource s = go.AddComponent<AudioSource>();
-		s.clip = clip;
+		s.clip = Resources.Load<AudioClip>(path);
 		s.loop = loop;
 		s.volume = volume;
 		if (delay > 0f) s.PlayDelayed(delay); else s.Play();
-		PlayingEffectInfo info = new PlayingEffectInfo { id = ++nextId, path = path, source = s, startsAt = Time.time + delay };
+		PlayingEffectInfo info = new PlayingEffectInfo { id = ++nextId, source = s };
 		effects[info.id] = info;
 		return info.id;
 	}
@@ -64,9 +60,8 @@ public static class WJSound2D
 	public static void PlayEffectOneShot(string path, float volume)
 	{
 		Played.Add(path);
-		AudioClip clip = Resources.Load<AudioClip>(path);
 		Holder();
-		if (clip != null) oneShot.PlayOneShot(clip, volume);
+		oneShot.PlayOneShot(Resources.Load<AudioClip>(path), volume);
 	}
 
 	public static PlayingEffectInfo FindEffect(int soundId)
@@ -78,7 +73,7 @@ public static class WJSound2D
 	public static bool IsPlaying(int soundId)
 	{
 		PlayingEffectInfo e = FindEffect(soundId);
-		return e != null && !e.paused && (e.source.isPlaying || Time.time < e.startsAt);
+		return e != null && e.source.isPlaying;
 	}
 
 	public static void StopEffect(int soundId)
@@ -87,7 +82,6 @@ public static class WJSound2D
 		if (e == null) return;
 		e.source.Stop();
 		e.paused = false;
-		e.startsAt = 0f;
 	}
 
 	public static void PauseEffect(int soundId)

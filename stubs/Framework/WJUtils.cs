@@ -12,10 +12,8 @@ public static class WJUtils
 	// Host side: every native request ("Name" or "Name:arg") and the state the platform would report.
 	public static List<string> Requests = new List<string>();
 	public static bool HostNetworkAvailable, HostUseNewAndroidAdRule, HostAdsVisible;
-	public static Vector2 HostAdsSize = new Vector2(728f, 90f);
-	public static string HostChannelName = "";
 	public static List<object> HostProductInfo = new List<object>();
-	public static bool IapDisabled, AdsRemoved;
+	public static bool AdsRemoved;
 	static readonly HashSet<string> purchased = new HashSet<string>(), freeUnlocked = new HashSet<string>();
 	static float lastClick = -1f;
 
@@ -25,9 +23,7 @@ public static class WJUtils
 	public static void HostReset()
 	{
 		Requests.Clear(); purchased.Clear(); freeUnlocked.Clear(); HostProductInfo.Clear();
-		HostNetworkAvailable = HostUseNewAndroidAdRule = HostAdsVisible = IapDisabled = AdsRemoved = false;
-		HostAdsSize = new Vector2(728f, 90f);
-		HostChannelName = "";
+		HostNetworkAvailable = HostUseNewAndroidAdRule = HostAdsVisible = AdsRemoved = false;
 		lastClick = -1f;
 		OnInAppPurchased = null; OnGetFreeVideoClosed = null;
 		WJSound2D.HostReset();
@@ -53,13 +49,14 @@ public static class WJUtils
 	public static void HideAds() { Req("HideAds"); }
 	public static bool IsAdsVisible() { return HostAdsVisible; }
 	public static bool IsAdsReallyVisible() { return HostAdsVisible; }
-	public static Vector2 GetAdsRealSize(Color color) { return HostAdsVisible ? HostAdsSize : Vector2.zero; }
+	// A shown ad is a 728x90 banner.
+	public static Vector2 GetAdsRealSize(Color color) { return HostAdsVisible ? new Vector2(728f, 90f) : Vector2.zero; }
 	public static bool IsAdsRemoved() { return AdsRemoved; }
 	public static void SetAdsRemoved(bool removed) { AdsRemoved = removed; }
-	public static void SetIapDisabled(bool disabled) { IapDisabled = disabled; }
+	public static void SetIapDisabled(bool disabled) { } // no store runs here, so nothing reads the switch
 	public static bool IsNetworkAvailable() { return HostNetworkAvailable; }
 	public static bool IsUseNewAndroidAdRule() { return HostUseNewAndroidAdRule; }
-	public static string GetChannelName() { return HostChannelName; }
+	public static string GetChannelName() { return ""; } // no store channel
 	public static List<object> GetProductInfoList() { return HostProductInfo; }
 
 	public static bool IsInAppPurchased(string iapId, string iapAllId)

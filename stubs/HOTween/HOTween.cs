@@ -16,7 +16,7 @@ namespace Holoville.HOTween
 {
 	using Holoville.HOTween.Core;
 
-	public enum EaseType { EaseOutQuad = 5, EaseOutBack = 26 }
+	public enum EaseType { EaseOutQuad, EaseOutBack }
 
 	public class Tweener : DG.Tweening.Tweener { internal Tweener() { } }
 
@@ -24,7 +24,6 @@ namespace Holoville.HOTween
 	{
 		internal readonly List<KeyValuePair<string, object>> props = new List<KeyValuePair<string, object>>();
 		internal TweenDelegate.TweenCallback done;
-		internal bool relative;
 		internal EaseType ease = EaseType.EaseOutQuad;
 		internal float delay;
 
@@ -42,10 +41,11 @@ namespace Holoville.HOTween
 			return To(p_target, p_duration, new TweenParms().Prop(p_propName, p_endVal));
 		}
 
+		// Relative tweens (end = start + p_endVal) are not carried: no script asks for one.
 		public static Tweener To(object p_target, float p_duration, string p_propName, object p_endVal, bool p_isRelative, EaseType p_easeType, float p_delay)
 		{
+			if (p_isRelative) throw new System.NotSupportedException("HOTween stand-in: relative tween");
 			var p = new TweenParms().Prop(p_propName, p_endVal);
-			p.relative = p_isRelative;
 			p.ease = p_easeType;
 			p.delay = p_delay;
 			return To(p_target, p_duration, p);
@@ -57,50 +57,34 @@ namespace Holoville.HOTween
 			t.ease = p_parms.ease == EaseType.EaseOutBack ? Ease.OutBack : Ease.OutQuad;
 			var done = p_parms.done;
 			if (done != null) t.onComplete = () => done();
-			foreach (var kv in p_parms.props) Bind(t, p_target, kv.Key, kv.Value, p_parms.relative);
+			foreach (var kv in p_parms.props) Bind(t, p_target, kv.Key, kv.Value);
 			TweenRunner.Add(t);
 			return t;
 		}
 
 		// Reads the start value when the tween starts and writes the interpolated value each frame.
-		static void Bind(Tweener t, object o, string name, object end, bool relative)
+		static void Bind(Tweener t, object o, string name, object end)
 		{
 			const BindingFlags f = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 			PropertyInfo pi = o.GetType().GetProperty(name, f);
 			FieldInfo fi = pi == null ? o.GetType().GetField(name, f) : null;
 			if (pi == null && fi == null) { Debug.LogWarning("HOTween: " + o.GetType().Name + " has no " + name); return; }
-			object a = null, b = end;
-			t.init += () =>
-			{
-				a = pi != null ? pi.GetValue(o) : fi.GetValue(o);
-				if (relative) b = Add(a, end);
-			};
+			object a = null;
+			t.init += () => a = pi != null ? pi.GetValue(o) : fi.GetValue(o);
 			t.set += x =>
 			{
-				object v = Mix(a, b, x);
+				object v = Mix(a, end, x);
 				if (pi != null) pi.SetValue(o, v); else fi.SetValue(o, v);
 			};
 		}
 
+		// The kinds the scripts tween: Vector3 (localScale), Quaternion (localRotation), Color (material color).
+		// Any other kind fails the cast and the runner stops that tween with a warning.
 		static object Mix(object a, object b, float x)
 		{
-			if (a is float fa) return Lerp.F(fa, System.Convert.ToSingle(b), x);
 			if (a is Vector3 v3) return Lerp.V3(v3, (Vector3)b, x);
-			if (a is Vector2 v2) return Lerp.V2(v2, (Vector2)b, x);
 			if (a is Quaternion q) return Lerp.Q(q, (Quaternion)b, x);
-			if (a is Color c) return Lerp.C(c, (Color)b, x);
-			return x < 1f ? a : b;
-		}
-
-		// The end of a relative tween: start + offset.
-		static object Add(object a, object d)
-		{
-			if (a is float fa) return fa + System.Convert.ToSingle(d);
-			if (a is Vector3 v3) return v3 + (Vector3)d;
-			if (a is Vector2 v2) { var e = (Vector2)d; return new Vector2(v2.x + e.x, v2.y + e.y); }
-			if (a is Quaternion q) return q * (Quaternion)d;
-			if (a is Color c) { var k = (Color)d; return new Color(c.r + k.r, c.g + k.g, c.b + k.b, c.a + k.a); }
-			return d;
+			return Lerp.C((Color)a, (Color)b, x);
 		}
 	}
 }

@@ -7,10 +7,8 @@ public class UIGrid : MonoBehaviour
 	public Arrangement arrangement;
 	public float cellWidth = 200f, cellHeight = 200f;
 
-	void Start() { Reposition(); }
-
 	// Lays the active children out in one row (Horizontal) or column (Vertical), in child order.
-	public void Reposition()
+	void Start()
 	{
 		int i = 0;
 		for (int c = 0; c < transform.childCount; c++)
@@ -26,7 +24,7 @@ public class UIGrid : MonoBehaviour
 
 public class UIAnchor : MonoBehaviour
 {
-	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
+	public enum Side { Left, Top, Right, Bottom, Center }
 	public Side side = Side.Center;
 	public Vector2 pixelOffset;
 }

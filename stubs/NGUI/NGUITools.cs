@@ -10,7 +10,7 @@ public static class NGUITools
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		GameObject go = prefab != null ? Object.Instantiate(prefab) as GameObject : new GameObject("GameObject");
-		if (go != null && parent != null)
+		if (parent != null)
 		{
 			Transform t = go.transform;
 			t.parent = parent.transform;
@@ -22,14 +22,14 @@ public static class NGUITools
 		return go;
 	}
 
-	// Sizes the box to the widget on its object (pivot respected).
+	// Sizes the box to the widget on its object, centred from the pivot (Pivot runs row by row from TopLeft).
 	public static void UpdateWidgetCollider(BoxCollider box, bool considerInactive)
 	{
 		if (box == null || (!considerInactive && !box.gameObject.activeInHierarchy)) return;
 		UIWidget w = box.GetComponent<UIWidget>();
 		if (w == null) return;
-		Vector2 c = w.PivotToCenter();
-		box.center = new Vector3(c.x, c.y, 0f);
+		int p = (int)w.pivot;
+		box.center = new Vector3((1 - p % 3) * w.width * 0.5f, (p / 3 - 1) * w.height * 0.5f, 0f);
 		box.size = new Vector3(w.width, w.height, box.size.z);
 	}
 }
@@ -40,15 +40,10 @@ public class EventDelegate
 	Callback mCall;
 	public EventDelegate(Callback call) { mCall = call; }
 	public void Execute() { if (mCall != null) mCall(); }
-	public static void Execute(List<EventDelegate> list)
-	{
-		if (list == null) return;
-		foreach (EventDelegate d in list.ToArray()) d.Execute();
-	}
 }
 
 public class UIButton : MonoBehaviour
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-	void OnClick() { if (enabled) EventDelegate.Execute(onClick); }
+	void OnClick() { if (enabled) foreach (EventDelegate d in onClick.ToArray()) d.Execute(); }
 }

@@ -5,13 +5,13 @@ public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
 	{
-		public Vector2 pos, delta, totalDelta;
+		public Vector2 pos, totalDelta;
 		public GameObject pressed;
 		public bool dragStarted;
 	}
 
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
-	public static float dragThreshold = 8f;
+	const float dragThreshold = 8f;
 
 	static UICamera First()
 	{
@@ -54,18 +54,18 @@ public class UICamera : MonoBehaviour
 	public static void HostTouchMove(Vector2 screenPos)
 	{
 		MouseOrTouch t = currentTouch;
-		t.delta = screenPos - t.pos;
+		Vector2 delta = screenPos - t.pos;
 		t.pos = screenPos;
-		t.totalDelta += t.delta;
+		t.totalDelta += delta;
 		if (t.pressed == null || First() == null) return;
 		if (!t.dragStarted)
 		{
 			if (t.totalDelta.magnitude < dragThreshold) return;
 			t.dragStarted = true;
-			t.delta = t.totalDelta;
+			delta = t.totalDelta;
 			Notify(t.pressed, "OnDragStart");
 		}
-		Notify(t.pressed, "OnDrag", t.delta);
+		Notify(t.pressed, "OnDrag", delta);
 	}
 
 	// OnDragEnd after a drag, OnPress(false), and OnClick when there was no drag and the touch ends on the same object.
@@ -74,11 +74,9 @@ public class UICamera : MonoBehaviour
 		MouseOrTouch t = currentTouch;
 		if (screenPos != t.pos) HostTouchMove(screenPos);
 		GameObject go = First() != null ? t.pressed : null;
-		t.delta = Vector2.zero;
 		if (t.dragStarted) Notify(go, "OnDragEnd");
 		Notify(go, "OnPress", false);
 		if (!t.dragStarted && go != null && Raycast(screenPos) == go) Notify(go, "OnClick");
 		t.pressed = null;
-		t.dragStarted = false;
 	}
 }

@@ -14,21 +14,15 @@ public class UIWidget : UIRect
 	public int depth { get; set; }
 	public Pivot pivot { get; set; } = Pivot.Center;
 	public void SetDimensions(int w, int h) { width = w; height = h; }
-	// Offset of the widget's centre from its pivot, in local units.
-	internal Vector2 PivotToCenter()
-	{
-		int p = (int)pivot;
-		return new Vector2((1 - p % 3) * width * 0.5f, (p / 3 - 1) * height * 0.5f);
-	}
 }
 
 public class UIBasicSprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-	public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+	public enum Type { Simple, Filled }
+	public enum FillDirection { Radial360 }
 	float mFill = 1f;
 	public Type type { get; set; }
-	public FillDirection fillDirection { get; set; } = FillDirection.Radial360;
+	public FillDirection fillDirection { get; set; }
 	public float fillAmount { get { return mFill; } set { mFill = Mathf.Clamp01(value); } }
 	public bool invert { get; set; }
 }

@@ -9,13 +9,9 @@ namespace Spine
 	}
 }
 
-public class SkeletonRenderer : MonoBehaviour
+// AnimationName: the looping animation ("" or null = none).
+public class SkeletonAnimation : MonoBehaviour
 {
 	public Spine.Skeleton skeleton = new Spine.Skeleton();
-}
-
-// AnimationName: the looping animation ("" or null = none).
-public class SkeletonAnimation : SkeletonRenderer
-{
 	public string AnimationName { get; set; }
 }

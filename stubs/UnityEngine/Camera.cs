@@ -6,12 +6,9 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f;
 		public int cullingMask = -1;
-		float? aspectSet;
-		public float aspect { get => aspectSet ?? Screen.width / (float)Math.Max(1, Screen.height); set => aspectSet = value; }
-		public int pixelWidth => Screen.width;
-		public int pixelHeight => Screen.height;
+		public float aspect => Screen.width / (float)Math.Max(1, Screen.height);
 
 		public static Camera main
 		{

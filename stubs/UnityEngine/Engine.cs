@@ -102,12 +102,12 @@ namespace UnityEngine
 			if (c is ITick) tickers.Remove(c);
 		}
 
-		internal static IEnumerable<Object> FindAll(Type t)
+		// Components of type t on active objects (the callers look for components only).
+		internal static IEnumerable<Component> FindAll(Type t)
 		{
 			foreach (var g in objects.ToArray())
 			{
 				if (g.destroyed || !g.activeInHierarchy) continue;
-				if (t.IsInstanceOfType(g)) yield return g;
 				foreach (var c in g.components.ToArray()) if (t.IsInstanceOfType(c) && !c.destroyed) yield return c;
 			}
 		}
@@ -121,17 +121,13 @@ namespace UnityEngine
 					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition && (m == null || mi.GetParameters().Length > 0)) m = mi;
 			return methods[(t, name)] = m;
 		}
-		internal static bool Call(MonoBehaviour mb, string name, object arg = null, bool hasArg = false)
+		internal static bool Call(MonoBehaviour mb, string name, object arg = null)
 		{
 			var m = Method(mb.GetType(), name);
 			if (m == null) return false;
 			var ps = m.GetParameters();
-			object[] args = ps.Length == 0 ? null : new[] { hasArg || arg != null ? arg : (ps[0].HasDefaultValue ? ps[0].DefaultValue : null) };
-			try
-			{
-				var r = m.Invoke(mb, args);
-				if (r is IEnumerator e) mb.StartCoroutine(e);
-			}
+			object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].HasDefaultValue ? ps[0].DefaultValue : null) };
+			try { m.Invoke(mb, args); }
 			catch (TargetInvocationException ex) { Report(ex.InnerException ?? ex); }
 			catch (ArgumentException ex) { Report(ex); }
 			return true;
@@ -141,23 +137,14 @@ namespace UnityEngine
 			Debug.LogException(ex);
 			if (EngineHost.RethrowExceptions) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex).Throw();
 		}
-		internal static bool Send(GameObject go, string name, object arg)
-		{
-			if (go == null || !go.activeInHierarchy) return false;
-			bool any = false;
-			foreach (var c in go.components.ToArray())
-				if (c is MonoBehaviour mb && !mb.destroyed) any |= Call(mb, name, arg, arg != null);
-			return any;
-		}
-
 		internal static void Step(float dt)
 		{
 			inFrame = true;
 			try
 			{
 				Time.frameCount++;
-				Time.deltaTime = dt * Time.timeScale;
-				Time.time += Time.deltaTime;
+				Time.deltaTime = dt;
+				Time.time += dt;
 				Time.realtimeSinceStartup += dt;
 				RunLoads(true);
 				for (bool any = true; any;)
@@ -167,9 +154,8 @@ namespace UnityEngine
 						if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = any = true; Call(mb, "Start"); }
 				}
 				Each("Update");
-				EngineHost.RaiseUpdate();
 				float fd = Time.fixedDeltaTime, keep = Time.deltaTime;
-				while (fd > 0 && Time.fixedTime + fd <= Time.time + 1e-5f)
+				while (Time.fixedTime + fd <= Time.time + 1e-5f)
 				{
 					Time.fixedTime += fd; Time.deltaTime = fd;
 					Each("FixedUpdate");
@@ -186,7 +172,6 @@ namespace UnityEngine
 				coroutines.RemoveAll(c => c.done);
 				foreach (var t in tickers.ToArray()) if (!t.destroyed && t.go.activeInHierarchy) ((ITick)t).Tick(Time.deltaTime);
 				Each("LateUpdate");
-				EngineHost.RaiseLateUpdate();
 				foreach (var d in destroyQueue.ToArray())
 					if (d.t <= Time.time + 1e-5f) { destroyQueue.Remove(d); DestroyNow(d.o); }
 				RunLoads(false);
@@ -203,10 +188,9 @@ namespace UnityEngine
 			foreach (var l in loads.ToArray())
 			{
 				if ((l.op != null) != async) continue;
-				if (l.op != null && !l.op.allowSceneActivation) { l.op.progress = 0.9f; continue; }
 				loads.Remove(l);
 				Load(l.name, l.additive);
-				if (l.op != null) { l.op.progress = 1; l.op.isDone = true; }
+				if (l.op != null) l.op.isDone = true;
 			}
 		}
 		internal static void Load(string name, bool additive)
@@ -231,20 +215,16 @@ namespace UnityEngine
 		[NonSerialized] internal bool started;
 		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { mb = this, name = methodName, due = Time.time + time });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation { mb = this, name = methodName, due = Time.time + time, rate = repeatRate });
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.mb == this);
 		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.mb == this && i.name == methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			var c = new Coroutine { owner = this };
-			c.stack.Push(routine);
+			var c = new Coroutine { owner = this, routine = routine };
 			if (destroyed || go == null || !go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!"); c.done = true; return c; }
 			Engine.coroutines.Add(c);
 			c.Advance();
 			return c;
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine == null) return; routine.done = true; Engine.coroutines.Remove(routine); }
-		public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this && (c.done = true));
 	}
 
 	public class YieldInstruction { }
@@ -252,14 +232,12 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal bool done;
 		object wait;
 		float until;
@@ -271,25 +249,18 @@ namespace UnityEngine
 			{
 				case WaitForSeconds _: return Time.time + 1e-5f >= until;
 				case AsyncOperation a: return a.isDone;
-				case Coroutine c: return c.done;
 				default: return true;
 			}
 		}
 		internal void Advance()
 		{
 			frame = Time.frameCount;
-			while (!done)
-			{
-				var top = stack.Peek();
-				bool more;
-				try { more = top.MoveNext(); }
-				catch (Exception ex) { done = true; Engine.Report(ex); return; }
-				if (!more) { stack.Pop(); if (stack.Count == 0) done = true; continue; }
-				wait = top.Current;
-				if (wait is IEnumerator e) { stack.Push(e); continue; }
-				if (wait is WaitForSeconds w) until = Time.time + w.seconds;
-				return;
-			}
+			bool more;
+			try { more = routine.MoveNext(); }
+			catch (Exception ex) { done = true; Engine.Report(ex); return; }
+			if (!more) { done = true; return; }
+			wait = routine.Current;
+			if (wait is WaitForSeconds w) until = Time.time + w.seconds;
 		}
 	}
 
@@ -297,26 +268,19 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime => 0.02f;
 		public static float fixedTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; internal set; }
 	}
-
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
 	public static class Application
 	{
 		public static string persistentDataPath => EngineHost.PersistentDataPath;
 		public static string loadedLevelName { get; internal set; } = "";
-		public static bool isLoadingLevel => Engine.loads.Count > 0;
-		public static bool isPlaying => true;
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static void LoadLevel(string name) { if (Engine.inFrame) Engine.loads.Add((name, false, null)); else Engine.Load(name, false); }
 		public static void LoadLevelAdditive(string name) { if (Engine.inFrame) Engine.loads.Add((name, true, null)); else Engine.Load(name, true); }
-		public static AsyncOperation LoadLevelAsync(string levelName) => Async(levelName, false);
-		static AsyncOperation Async(string n, bool add) { var op = new AsyncOperation(); Engine.loads.Add((n, add, op)); return op; }
+		public static AsyncOperation LoadLevelAsync(string levelName) { var op = new AsyncOperation(); Engine.loads.Add((levelName, false, op)); return op; }
 	}
 
 	public static class Debug

@@ -15,10 +15,6 @@ namespace UnityEngine
 		public static bool RethrowExceptions { get; set; }
 		public static string PersistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "engine-standin-data");
 		public static string ResourcesFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
-		// Raised each frame after the MonoBehaviour Updates / LateUpdates (for the tween stand-ins), and by Reset.
-		public static event Action OnUpdate, OnLateUpdate, OnReset;
-		internal static void RaiseUpdate() => OnUpdate?.Invoke();
-		internal static void RaiseLateUpdate() => OnLateUpdate?.Invoke();
 
 		public static void Reset()
 		{
@@ -31,13 +27,12 @@ namespace UnityEngine
 			scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear(); Resources.cache.Clear();
 			PlayerPrefs.DeleteAll();
 			Time.time = Time.deltaTime = Time.fixedTime = Time.realtimeSinceStartup = 0;
-			Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0;
+			Time.frameCount = 0;
 			Log.Clear();
 			Application.loadedLevelName = "";
 			RenderTexture.active = null;
 			SetScreenSize(1024, 768);
 			Seed(0);
-			OnReset?.Invoke();
 		}
 		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 		public static void RegisterPrefab(string path, Action<GameObject> build) { prefabBuilders[path] = build; prefabs.Remove(path); }
@@ -59,8 +54,8 @@ namespace UnityEngine
 		public static void Seed(int seed) => Random.InitState(seed);
 		public static void SetPaused(bool paused)
 		{
-			foreach (var mb in Engine.behaviours.ToArray()) if (!mb.destroyed) Engine.Call(mb, "OnApplicationPause", paused, true);
-			foreach (var mb in Engine.behaviours.ToArray()) if (!mb.destroyed) Engine.Call(mb, "OnApplicationFocus", !paused, true);
+			foreach (var mb in Engine.behaviours.ToArray()) if (!mb.destroyed) Engine.Call(mb, "OnApplicationPause", paused);
+			foreach (var mb in Engine.behaviours.ToArray()) if (!mb.destroyed) Engine.Call(mb, "OnApplicationFocus", !paused);
 		}
 	}
 
@@ -74,7 +69,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random(0);
 		public static void InitState(int seed) => rng = new System.Random(seed);
-		public static float value => (float)rng.NextDouble();
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (max - min) * (float)rng.NextDouble();
 	}
@@ -83,69 +77,41 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, object> d = new Dictionary<string, object>();
 		public static void SetInt(string key, int value) => d[key] = value;
-		public static void SetFloat(string key, float value) => d[key] = value;
 		public static void SetString(string key, string value) => d[key] = value;
-		public static int GetInt(string key, int defaultValue = 0) => d.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => d.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => d.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => d.ContainsKey(key);
-		public static void DeleteKey(string key) => d.Remove(key);
+		public static int GetInt(string key, int defaultValue) => d.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+		public static string GetString(string key, string defaultValue) => d.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 		public static void DeleteAll() => d.Clear();
-		public static void Save() { }
 	}
 
 	public class TextAsset : Object
 	{
 		public string text { get; }
-		public byte[] bytes { get; }
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
-		internal TextAsset(byte[] b) { bytes = b; text = System.Text.Encoding.UTF8.GetString(b).TrimStart('\uFEFF'); }
+		internal TextAsset(string text) { this.text = text; }
 		public override string ToString() => text;
 	}
 
 	public static class Resources
 	{
 		internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
-		public static Object Load(string path) => EngineHost.Prefab(path) ?? Load(path, typeof(TextAsset));
-		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-		public static Object Load(string path, Type t)
+		public static Object Load(string path) => EngineHost.Prefab(path);
+		// Text assets are read from ResourcesFolder (path plus any extension); other types are blank placeholders (Texture: a Texture2D).
+		public static T Load<T>(string path) where T : Object
 		{
-			var p = EngineHost.Prefab(path);
-			if (p != null && t.IsAssignableFrom(typeof(GameObject))) return p;
-			if (p != null && typeof(Component).IsAssignableFrom(t)) return p.GetComponent(t);
-			if (cache.TryGetValue((path, t), out var o)) return o;
-			if (t == typeof(TextAsset) || t == typeof(Object))
+			Type t = typeof(T) == typeof(Texture) ? typeof(Texture2D) : typeof(T);
+			if (cache.TryGetValue((path, t), out var o)) return (T)o;
+			if (t == typeof(TextAsset))
 			{
 				string dir = Path.Combine(EngineHost.ResourcesFolder, Path.GetDirectoryName(path) ?? ""), file = Path.GetFileName(path);
 				if (Directory.Exists(dir))
 					foreach (var f in Directory.GetFiles(dir))
 						if (Path.GetFileNameWithoutExtension(f) == file || Path.GetFileName(f) == file)
-							return cache[(path, t)] = new TextAsset(File.ReadAllBytes(f)) { name = file };
+							return (T)(cache[(path, t)] = new TextAsset(File.ReadAllText(f)) { name = file });
 				return null;
 			}
-			if (t == typeof(Texture)) t = typeof(Texture2D);
-			if (t.IsAbstract || typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject) || t.GetConstructor(BindingFlags, null, Type.EmptyTypes, null) == null) return null;
 			o = (Object)Activator.CreateInstance(t, true);
 			o.name = path;
-			return cache[(path, t)] = o;
+			return (T)(cache[(path, t)] = o);
 		}
-		const System.Reflection.BindingFlags BindingFlags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1 };
-	}
-
-	public struct LayerMask
-	{
-		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-		public int value;
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-		public static int NameToLayer(string name)
-		{
-			int i = names.IndexOf(name);
-			if (i < 0 && !string.IsNullOrEmpty(name) && names.Count < 32) { names.Add(name); i = names.Count - 1; }
-			return i;
-		}
-		public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
 	}
 }

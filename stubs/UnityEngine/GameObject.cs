@@ -14,14 +14,13 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			isAsset = Engine.assetDepth > 0;
 			transform = new Transform { go = this };
-			this.components.Add(transform);
+			components.Add(transform);
 			if (!isAsset) Engine.objects.Add(this);
-			foreach (var t in components) AddComponent(t);
 		}
 
 		public bool activeSelf { get => self; internal set => self = value; }
@@ -33,10 +32,8 @@ namespace UnityEngine
 			self = value;
 			if (was != activeInHierarchy && !isAsset) Engine.ActiveChanged(this, value);
 		}
-		public bool CompareTag(string t) => tag == t;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponentInternal(typeof(T), true);
-		public Component AddComponent(Type t) => AddComponentInternal(t, true);
 		internal Component AddComponentInternal(Type t, bool required)
 		{
 			if (required)
@@ -52,17 +49,13 @@ namespace UnityEngine
 		public T GetComponent<T>() { foreach (var c in components) if (c is T t && !c.destroyed) return t; return default; }
 		public Component GetComponent(Type t) { foreach (var c in components) if (t.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in components) if (c is T t && !c.destroyed) l.Add(t); return l.ToArray(); }
-		public Component[] GetComponents(Type t) { var l = new List<Component>(); foreach (var c in components) if (t.IsInstanceOfType(c) && !c.destroyed) l.Add(c); return l.ToArray(); }
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default; }
-		public Component GetComponentInChildren(Type t) { var l = new List<Component>(); Collect(transform, t, false, l); return l.Count > 0 ? l[0] : null; }
+		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default; }
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var l = new List<Component>(); Collect(transform, typeof(T), includeInactive, l);
 			var r = new T[l.Count]; for (int i = 0; i < r.Length; i++) r[i] = (T)(object)l[i]; return r;
 		}
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { var l = new List<Component>(); Collect(transform, t, includeInactive, l); return l.ToArray(); }
 		static void Collect(Transform t, Type type, bool inactive, List<Component> l)
 		{
 			if (!inactive && !t.gameObject.activeInHierarchy) return;
@@ -70,12 +63,11 @@ namespace UnityEngine
 			foreach (var ch in t.children) Collect(ch, type, inactive, l);
 		}
 		public T GetComponentInParent<T>() { for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; } return default; }
-		public void SendMessage(string m) => SendMessage(m, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string m, object v) => SendMessage(m, v, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string m, SendMessageOptions o) => SendMessage(m, null, o);
+		// Only DontRequireReceiver is ever passed: a message nobody takes is no error.
 		public void SendMessage(string m, object v, SendMessageOptions o)
 		{
-			if (!Engine.Send(this, m, v) && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
+			if (!activeInHierarchy) return;
+			foreach (var c in components.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) Engine.Call(mb, m, v);
 		}
 		public Renderer renderer => GetComponent<Renderer>();
 		public Animation animation => GetComponent<Animation>();

@@ -11,13 +11,10 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool destroyed;
 		[NonSerialized] string objName;
-		static int nextId;
-		[NonSerialized] int id = ++nextId;
 		public virtual string name { get => objName; set => objName = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => (name ?? "") + " (" + GetType().Name + ")";
 		public override bool Equals(object o) => o is Object b ? this == b : o == null && destroyed;
-		public override int GetHashCode() => id;
+		public override int GetHashCode() => base.GetHashCode();
 		static bool Dead(Object o) => o is null || o.destroyed;
 		public static bool operator ==(Object a, Object b) => Dead(a) ? Dead(b) : !Dead(b) && ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
@@ -27,32 +24,15 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (!Dead(obj)) Engine.destroyQueue.Add((obj, Time.time + t)); }
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
-		public static void DontDestroyOnLoad(Object target)
-		{
-			var go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.keep = true;
-		}
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object FindObjectOfType(Type t) { foreach (var o in Engine.FindAll(t)) return o; return null; }
-		public static T[] FindObjectsOfType<T>() where T : Object { var l = new List<T>(); foreach (var o in Engine.FindAll(typeof(T))) l.Add((T)o); return l.ToArray(); }
+		public static void DontDestroyOnLoad(Object target) => ((GameObject)target).transform.root.gameObject.keep = true;
+		public static T FindObjectOfType<T>() where T : Object { foreach (Object o in Engine.FindAll(typeof(T))) return (T)o; return null; }
+		public static T[] FindObjectsOfType<T>() where T : Object { var l = new List<T>(); foreach (Object o in Engine.FindAll(typeof(T))) l.Add((T)o); return l.ToArray(); }
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, null, null, parent);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation, null);
-		public static Object Instantiate(Object original) => Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation, null);
-
-		static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+		// Clones a GameObject with its children (the callers clone only GameObjects), fields copied as Unity's serializer does.
+		public static T Instantiate<T>(T original) where T : Object
 		{
 			if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (original is Material mat) return new Material(mat) { name = mat.name + "(Clone)" };
-			if (src == null)
-			{
-				var o = (Object)Activator.CreateInstance(original.GetType(), true);
-				var m = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-				CopyFields(original, o, m); o.name = original.name + "(Clone)"; return o;
-			}
+			var src = (GameObject)(Object)original;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			Engine.deferDepth++;
 			GameObject root;
@@ -60,13 +40,11 @@ namespace UnityEngine
 			{
 				root = CloneTree(src, map);
 				root.name = src.name + "(Clone)";
-				if (parent != null) root.transform.SetParent(parent, false);
-				if (pos.HasValue) { root.transform.position = pos.Value; root.transform.rotation = rot.Value; }
 				foreach (var kv in new List<KeyValuePair<object, object>>(map))
 					if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
 			}
 			finally { Engine.EndDefer(); }
-			return original is GameObject ? root : (Object)map[original];
+			return (T)(Object)root;
 		}
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
@@ -144,20 +122,12 @@ namespace UnityEngine
 		public Transform transform => go?.transform;
 		public override string name { get => go?.name; set { if (go != null) go.name = value; } }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type t) => go.GetComponent(t);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type t) => go.GetComponentInChildren(t);
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string m) => go.SendMessage(m);
-		public void SendMessage(string m, object v) => go.SendMessage(m, v);
-		public void SendMessage(string m, object v, SendMessageOptions o) => go.SendMessage(m, v, o);
-		public void SendMessage(string m, SendMessageOptions o) => go.SendMessage(m, null, o);
 	}
 
 	public class Behaviour : Component
@@ -176,10 +146,9 @@ namespace UnityEngine
 		public bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy && !destroyed;
 	}
 
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public class PropertyAttribute : Attribute { }
-	public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+	public enum SendMessageOptions { DontRequireReceiver = 1 }
+	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+	public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; } }

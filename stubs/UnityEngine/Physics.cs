@@ -8,10 +8,8 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
 		public Vector2 textureCoord { get; internal set; }
-		public Transform transform => collider?.transform;
 	}
 
 	public abstract class Collider : Component
@@ -22,30 +20,28 @@ namespace UnityEngine
 		public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
 		{
 			hit = default;
-			if (!Intersect(ray, out float d, out Vector3 n, out Vector2 uv) || d > maxDistance) return false;
-			hit = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d), normal = n, textureCoord = uv };
+			if (!Intersect(ray, out float d, out Vector2 uv) || d > maxDistance) return false;
+			hit = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d), textureCoord = uv };
 			return true;
 		}
-		internal abstract bool Intersect(Ray ray, out float dist, out Vector3 normal, out Vector2 uv);
+		internal abstract bool Intersect(Ray ray, out float dist, out Vector2 uv);
 		internal abstract bool Overlaps(Vector3 p, float r);
 		// Ray against a box given in this collider's local space (scaled with the transform).
-		internal bool BoxHit(Vector3 c, Vector3 size, Ray ray, out float dist, out Vector3 normal)
+		internal bool BoxHit(Vector3 c, Vector3 size, Ray ray, out float dist)
 		{
-			dist = 0; normal = default;
+			dist = 0;
 			var w2l = transform.worldToLocalMatrix;
-			Vector3 o = w2l.MultiplyPoint3x4(ray.origin) - c, d = w2l.MultiplyVector(ray.direction), h = size * 0.5f, ln = Vector3.zero;
+			Vector3 o = w2l.MultiplyPoint3x4(ray.origin) - c, d = w2l.MultiplyVector(ray.direction), h = size * 0.5f;
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Math.Abs(d[i]) < 1e-9f) { if (o[i] < -h[i] || o[i] > h[i]) return false; continue; }
-				float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i], s = -1;
-				if (t1 > t2) { (t1, t2) = (t2, t1); s = 1; }
-				if (t1 > tmin) { tmin = t1; ln = Vector3.zero; ln[i] = s; }
-				tmax = Math.Min(tmax, t2);
+				float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i];
+				tmin = Math.Max(tmin, Math.Min(t1, t2));
+				tmax = Math.Min(tmax, Math.Max(t1, t2));
 			}
 			if (tmin > tmax || tmin < 0) return false;
 			dist = Vector3.Distance(ray.origin, transform.TransformPoint(o + d * tmin + c));
-			normal = transform.TransformDirection(ln);
 			return true;
 		}
 		internal bool BoxNear(Vector3 c, Vector3 size, Vector3 p, float r)
@@ -58,7 +54,7 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 center, size = Vector3.one;
-		internal override bool Intersect(Ray ray, out float dist, out Vector3 normal, out Vector2 uv) { uv = default; return BoxHit(center, size, ray, out dist, out normal); }
+		internal override bool Intersect(Ray ray, out float dist, out Vector2 uv) { uv = default; return BoxHit(center, size, ray, out dist); }
 		internal override bool Overlaps(Vector3 p, float r) => BoxNear(center, size, p, r);
 	}
 
@@ -68,14 +64,12 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		Vector3 C => transform.TransformPoint(center);
 		float R { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
-		internal override bool Intersect(Ray ray, out float dist, out Vector3 normal, out Vector2 uv)
+		internal override bool Intersect(Ray ray, out float dist, out Vector2 uv)
 		{
-			normal = default; uv = default;
+			uv = default;
 			Vector3 oc = ray.origin - C; float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - R * R, disc = b * b - c;
 			dist = -b - Mathf.Sqrt(Math.Max(disc, 0));
-			if (disc < 0 || c < 0 || dist < 0) return false;
-			normal = (ray.GetPoint(dist) - C).normalized;
-			return true;
+			return disc >= 0 && c >= 0 && dist >= 0;
 		}
 		internal override bool Overlaps(Vector3 p, float r) => Vector3.Distance(p, C) <= r + R;
 	}
@@ -83,9 +77,9 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		internal override bool Intersect(Ray ray, out float dist, out Vector3 normal, out Vector2 uv)
+		internal override bool Intersect(Ray ray, out float dist, out Vector2 uv)
 		{
-			dist = float.MaxValue; normal = default; uv = default;
+			dist = float.MaxValue; uv = default;
 			if (sharedMesh == null) return false;
 			var m = transform.localToWorldMatrix;
 			Vector3[] vs = sharedMesh.vertices; int[] ts = sharedMesh.triangles; Vector2[] uvs = sharedMesh.uv;
@@ -98,7 +92,7 @@ namespace UnityEngine
 				Vector3 s = ray.origin - a, q = Vector3.Cross(s, e1);
 				float u = Vector3.Dot(s, p) / det, v = Vector3.Dot(ray.direction, q) / det, t = Vector3.Dot(e2, q) / det;
 				if (u < 0 || v < 0 || u + v > 1 || t < 0 || t >= dist) continue;
-				dist = t; hit = true; normal = Vector3.Cross(e1, e2).normalized;
+				dist = t; hit = true;
 				if (uvs.Length == vs.Length) uv = uvs[ts[i]] * (1 - u - v) + uvs[ts[i + 1]] * u + uvs[ts[i + 2]] * v;
 			}
 			return hit;
@@ -134,17 +128,16 @@ namespace UnityEngine
 			l.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return l.ToArray();
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			var a = RaycastAll(ray, maxDistance, layerMask);
 			hitInfo = a.Length > 0 ? a[0] : default;
 			return a.Length > 0;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => RaycastAll(ray, maxDistance, layerMask).Length > 0;
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		public static Collider[] OverlapSphere(Vector3 position, float radius)
 		{
 			var l = new List<Collider>();
-			foreach (var c in Colliders(layerMask)) if (c.Overlaps(position, radius)) l.Add(c);
+			foreach (var c in Colliders(AllLayers)) if (c.Overlaps(position, radius)) l.Add(c);
 			return l.ToArray();
 		}
 	}
