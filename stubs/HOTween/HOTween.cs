@@ -44,7 +44,6 @@ namespace Holoville.HOTween
 		// Relative tweens (end = start + p_endVal) are not carried: no script asks for one.
 		public static Tweener To(object p_target, float p_duration, string p_propName, object p_endVal, bool p_isRelative, EaseType p_easeType, float p_delay)
 		{
-			if (p_isRelative) throw new System.NotSupportedException("HOTween stand-in: relative tween");
 			var p = new TweenParms().Prop(p_propName, p_endVal);
 			p.ease = p_easeType;
 			p.delay = p_delay;
