@@ -191,9 +191,14 @@ public class DragObject : MonoBehaviour
 		}
 	}
 
-	// Returns to where the touch began, undoing the touch effects and the depth raise.
+	// Returns to where the touch began, undoing the touch effects and the depth raise; OnGoBack is raised
+	// first, so an object that a handler re-parents goes back within its new parent.
 	void GoBack()
 	{
+		if (OnGoBack != null)
+		{
+			OnGoBack(this);
+		}
 		Transform parent = transform.parent;
 		transform.DOLocalMove(parent ? parent.InverseTransformPoint(mStartWorld) : mStartWorld, mBackDuration).SetId(this);
 		if (!NoTouchEffect)
@@ -205,10 +210,6 @@ public class DragObject : MonoBehaviour
 		if (TouchIncreaseZorder != 0)
 		{
 			GameUtils.IncreaseZOrder(gameObject, TouchIncreaseZorder, false);
-		}
-		if (OnGoBack != null)
-		{
-			OnGoBack(this);
 		}
 	}
 }

@@ -56,12 +56,13 @@ public class GameUtils : PrefabSingleton<GameUtils>
 		return condition;
 	}
 
-	// Casts a ray at the current touch through the NGUI camera (layerName "NGUI") or Camera.main;
-	// true when the object named objName is hit anywhere along the ray (every caller passes all = true).
+	// Casts a ray at the current NGUI touch through the NGUI camera (Camera.main when there is none), whatever
+	// layerName the caller passes ("NGUI" or empty for the same bar slots); true when the object named objName
+	// is hit anywhere along the ray (every caller passes all = true).
 	public static bool raycastHit(string objName, bool all, out RaycastHit hit, string layerName, float distance)
 	{
 		hit = new RaycastHit();
-		Camera cam = layerName == "NGUI" ? UICamera.mainCamera : Camera.main;
+		Camera cam = UICamera.mainCamera ? UICamera.mainCamera : Camera.main;
 		if (!cam || UICamera.currentTouch == null)
 		{
 			return false;
@@ -121,11 +122,17 @@ public class GameUtils : PrefabSingleton<GameUtils>
 		child.localPosition = keepWorldPos ? parent.InverseTransformPoint(world) : local;
 	}
 
-	// A copy of the sprite's GameObject under parent: at parent's origin unrotated (atOrigin, like NGUITools.AddChild;
-	// a list item refilling its dragged-out icon), else at the sprite's local position.
+	// A copy of the sprite's GameObject, without its DragObject (the callers give it their own), under parent:
+	// at parent's origin unrotated (atOrigin, like NGUITools.AddChild; a list item refilling its dragged-out icon),
+	// else at the sprite's local position.
 	public static UISprite CloneSprite(UISprite sprite, GameObject parent, bool atOrigin, bool keepName)
 	{
 		GameObject copy = (GameObject)Object.Instantiate(sprite.gameObject);
+		DragObject drag = copy.GetComponent<DragObject>();
+		if (drag)
+		{
+			Object.DestroyImmediate(drag);
+		}
 		if (keepName)
 		{
 			copy.name = sprite.gameObject.name;

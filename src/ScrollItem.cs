@@ -63,11 +63,6 @@ public class ScrollItem : MonoBehaviour
 		iconPos = mIcon.transform.localPosition;
 		proto = GameUtils.CloneSprite(mIcon, gameObject, false, true);
 		proto.gameObject.SetActive(false);
-		DragObject d = proto.GetComponent<DragObject>();
-		if (d)
-		{
-			DestroyImmediate(d);
-		}
 	}
 
 	protected void Start()

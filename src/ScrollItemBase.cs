@@ -91,6 +91,7 @@ public abstract class ScrollItemBase : MonoBehaviour {
 		drag.OnMoveBegin += new DragObject.EventMoveBegin (OnMoveBegin);
 		drag.OnMoving += new DragObject.EventMoving (OnMoving);
 		drag.OnMoveEnd += new DragObject.EventMoveEnd (OnMoveEnd);
+		drag.OnGoBack += new DragObject.EventGoBack (OnGoBack);
 	}
 
 	/// <summary>
@@ -131,6 +132,7 @@ public abstract class ScrollItemBase : MonoBehaviour {
 
 	protected virtual bool OnTouchBegin (DragObject drag) {
 		hasMoved = false;
+		collided = false;
 		GameObject lockObject = WJUtils.FindGameObjectByName (gameObject, "LockObject");
 		if (lockObject != null && lockObject.activeSelf) {
 			return false;

@@ -6,13 +6,17 @@ using Xunit;
 public class DanceTests : EngineTest
 {
 	// The UI root seen by an orthographic NGUI camera (1 unit = 1 pixel), the page controller, the
-	// role (Animator, effect "Star") with its director, and the fireworks in the object registry.
+	// role (Animator, effect "Star") seen by the main camera that follows it, its director, and the
+	// fireworks in the object registry.
 	static T BuildStage<T>(out GameObject ui) where T : DirectorManual
 	{
 		ui = new GameObject("UI Root");
-		UiCamera(ui).tag = "MainCamera";
+		UiCamera(ui);
 		new GameObject("PMiniGame").AddComponent<PMiniGame>().pageNumber = PageNumber.DanceScene;
-		new GameObject("RoleCamera").AddComponent<AnimationCamera>();
+		GameObject roleCamera = Child(null, "RoleCamera", 0f, 1f, -10f);
+		roleCamera.tag = "MainCamera";
+		roleCamera.AddComponent<Camera>();
+		roleCamera.AddComponent<AnimationCamera>();
 		GameObject role = new GameObject("Role");
 		role.AddComponent<Animator>();
 		Child(role, "Star").SetActive(false);
@@ -117,7 +121,7 @@ public class DanceTests : EngineTest
 
 	static void TapMove(int move)
 	{
-		Tap(Icon("UI Root/Moves/Moveprincess_0" + (move + 1)));
+		Tap(Icon("UI Root/Moves/Moveprincess_0" + (move + 1)), UICamera.mainCamera);
 		Run(0.3f);
 	}
 
@@ -157,7 +161,7 @@ public class DanceTests : EngineTest
 		Assert.False(slider.forground.gameObject.activeSelf);
 		Assert.Equal("icon0a", Slots()[0].node.GetComponent<UISprite>().spriteName);
 		TapMove(1);
-		Drag(Icon("UI Root/Moves/Moveprincess_03"), Slots()[0].transform.position);
+		Drag(Icon("UI Root/Moves/Moveprincess_03"), Slots()[0].transform.position, UICamera.mainCamera);
 		Run(0.6f);
 		Assert.Equal(new List<int> { 2, 0, 1 }, Order());
 		Assert.Equal("Dance2", anim.CurrentState);
@@ -165,7 +169,7 @@ public class DanceTests : EngineTest
 		Assert.Equal(Vector3.zero, next.size);
 		TapMove(0);
 		Assert.NotEqual(Vector3.zero, next.size);
-		Tap(Slots()[1].node.GetComponentInChildren<UIButton>().transform.position);
+		Tap(Slots()[1].node.GetComponentInChildren<UIButton>().transform.position, UICamera.mainCamera);
 		Run(0.6f);
 		Assert.Equal(new List<int> { 2, 1, 0 }, Order());
 		Assert.Equal(Vector3.zero, next.size);
@@ -175,23 +179,23 @@ public class DanceTests : EngineTest
 		Assert.Equal(new List<int> { 2, 1, 0, 2 }, Order());
 		Run(2f);
 
-		Tap(Pos("UI Root/Next"));
+		Tap(Pos("UI Root/Next"), UICamera.mainCamera);
 		List<string> seen = new List<string>();
 		Watch(2.5f, seen);
-		Tap(Icon("UI Root/Effects/Star"));
+		Tap(Icon("UI Root/Effects/Star"), UICamera.mainCamera);
 		Assert.True(GameObject.Find("Role/Star"));
 		Watch(5f, seen);
 		Assert.Equal(new List<string> { "Idle", "Dance2", "Dance1", "Dance0", "Dance2", "Idle" }, seen);
 		Assert.True(GameObject.Find("FireWork"));
 		Assert.False(GameObject.Find("UI Root/Screen_Top/Bar"));
-		Tap(Pos("UI Root/SavePop/Save"));
+		Tap(Pos("UI Root/SavePop/Save"), UICamera.mainCamera);
 		Run(0.5f);
 		SavedType saved = (SavedType)GameUtils.LoadFromXml(EngineHost.PersistentDataPath + "/Dance0.xml", typeof(SavedType));
 		Assert.Equal(new List<int> { 2, 1, 0, 2 }, saved.orderList);
 		Assert.Equal("Star", saved.typeList[0].location);
 		Assert.False(GameObject.Find("UI Root/SavePop"));
 
-		Tap(Pos("UI Root/Next"));
+		Tap(Pos("UI Root/Next"), UICamera.mainCamera);
 		Run(4f);
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Equal((int)PageNumber.DanceScene, GameProgressData.SceneIndex);
@@ -205,24 +209,24 @@ public class DanceTests : EngineTest
 		TapMove(1);
 		TapMove(2);
 		Run(1.5f);
-		Drag(Slots()[0].node.transform.position, Slots()[2].transform.position);
+		Drag(Slots()[0].node.transform.position, Slots()[2].transform.position, UICamera.mainCamera);
 		Run(0.6f);
 		Assert.Equal(new List<int> { 1, 2, 0 }, Order());
 		Assert.Equal("Dance0", GameObject.Find("Role").GetComponent<Animator>().CurrentState);
 		for (int i = 0; i < 3; i++)
 			Assert.Equal(Slots()[i].transform.localPosition.x, Slots()[i].node.transform.localPosition.x, 1);
-		Drag(Slots()[0].node.transform.position, new Vector3(0f, -200f, 0f));
+		Drag(Slots()[0].node.transform.position, new Vector3(0f, -200f, 0f), UICamera.mainCamera);
 		Run(0.6f);
 		Assert.Equal(new List<int> { 2, 0 }, Order());
 		Assert.Equal(Slots()[0].transform.localPosition.x, Slots()[0].node.transform.localPosition.x, 1);
-		Drag(Icon("UI Root/Moves/Moveprincess_02"), Slots()[3].transform.position);
+		Drag(Icon("UI Root/Moves/Moveprincess_02"), Slots()[3].transform.position, UICamera.mainCamera);
 		Run(0.6f);
 		Assert.Equal(new List<int> { 2, 0, 1 }, Order());
 		Assert.Equal(Slots()[2].transform.localPosition.x, Slots()[2].node.transform.localPosition.x, 1);
 
 		TapMove(0);
 		Assert.False(GameObject.Find("UI Root/NullPop"));
-		Drag(Icon("UI Root/Moves/Moveprincess_02"), Slots()[1].transform.position);
+		Drag(Icon("UI Root/Moves/Moveprincess_02"), Slots()[1].transform.position, UICamera.mainCamera);
 		Run(0.6f);
 		Assert.Equal(new List<int> { 2, 0, 1, 0 }, Order());
 		Assert.True(GameObject.Find("UI Root/NullPop"));
@@ -235,9 +239,9 @@ public class DanceTests : EngineTest
 		for (int i = 0; i < 4; i++)
 			TapMove(0);
 		Run(1f);
-		Tap(Pos("UI Root/Next"));
+		Tap(Pos("UI Root/Next"), UICamera.mainCamera);
 		Run(7f);
-		Tap(Pos("UI Root/SavePop/Cancel"));
+		Tap(Pos("UI Root/SavePop/Cancel"), UICamera.mainCamera);
 		Run(1f);
 		Assert.False(GameObject.Find("UI Root/SavePop"));
 		Assert.True(GameObject.Find("FireWork"));
@@ -256,10 +260,10 @@ public class DanceTests : EngineTest
 		List<string> seen = new List<string>();
 		Watch(2.2f, seen);
 		Assert.True(GameObject.Find("Role/Star"));
-		Tap(Pos("UI Root/Pause"));
+		Tap(Pos("UI Root/Pause"), UICamera.mainCamera);
 		Watch(3f, seen);
 		Assert.Equal(new List<string> { null, "Dance1" }, seen);
-		Tap(Pos("UI Root/Pause"));
+		Tap(Pos("UI Root/Pause"), UICamera.mainCamera);
 		Watch(2.3f, seen);
 		Assert.Equal(new List<string> { null, "Dance1", "Dance0", "Idle" }, seen);
 		Assert.Equal(-1, GameProgressData.CurrentVideoIndex);

@@ -104,6 +104,22 @@ public class ScrollListTests : EngineTest
 		Assert.Equal(Quaternion.identity, fresh.localRotation);
 		Assert.Equal(1f, fresh.localScale.x, 2);
 		Assert.True(Item(0).Enabled);
+		TapItem(0);
+		TapItem(0);
+		Assert.Single(scroll.itemList[0].GetComponentsInChildren<UISprite>());
+
+		UISprite second = Item(0).icon;
+		Drag(second.transform.position, new Vector3(-250f, 300f, 0f), cam);
+		Run(0.4f);
+		Assert.Equal("DragLayer", second.transform.parent.name);
+		Assert.Single(Item(0).icon.GetComponents<DragObject>());
+		scroll.OnItemMoving = it => false;
+		UISprite stray = Item(0).icon;
+		Drag(stray.transform.position, new Vector3(-250f, 300f, 0f), cam);
+		Run(0.4f);
+		Assert.Same(stray, Item(0).icon);
+		Assert.Equal(scroll.itemList[0].transform, stray.transform.parent);
+		Assert.True(Vector3.Distance(Vector3.zero, stray.transform.localPosition) < 0.01f);
 
 		Assert.True(sub.Switch(0.5f, true, () => Category("back0")));
 		Run(1.2f);
