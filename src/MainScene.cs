@@ -412,9 +412,9 @@ public class MainScene : PMiniGame
                         {
                             scroll.ResetSider();
                             scroll.canScroll = true;
-                            // This assumes the collected count is at least 1, which holds because
-                            // ChangeCollectHeart added heartCount, and heartCount is above 0.
-                            heartList[Singleton<GameProgressData>.Instance.GetCollectHeart() - 1].SetActive(true);
+                            // The collected count is at least 1 (ChangeCollectHeart added heartCount, which is
+                            // above 0) and is clamped to 3 as in InitHeart, so more hearts light the last slot.
+                            heartList[Mathf.Clamp(Singleton<GameProgressData>.Instance.GetCollectHeart(), 0, 3) - 1].SetActive(true);
                         
                             // 动画效果结束之后开启提示动画
                             SetDampBoxTipEnable(true);

@@ -4,6 +4,7 @@
 public enum PageNumber
 {
 	Main = 1,
+	P001 = 2,
 	P002 = 3,
 	P003 = 4,
 	P005 = 5,

@@ -18,6 +18,8 @@ public class UserControlAI : RoleChange
 	void Start ()
     {
         base.Start();
+        // The role's own place is the last destination, so a first target near the origin is planned too.
+        targetPos = transform.position;
         if (!agent)
         {
             Debug.LogError("No agent");

@@ -117,6 +117,22 @@ public class HomeMenuTests : EngineTest
 		Assert.True(Sv.canScroll);
 		Assert.Equal(0, Data.GetRewardHeart());
 
+		EngineHost.RegisterScene("P001", () => new GameObject("P001").AddComponent<PMiniGame>().pageNumber = PageNumber.P001);
+		Load("P001");
+		Data.SaveRewardHeart(1);
+		Object.FindObjectOfType<PMiniGame>().GotoScene("Main", "LoadingScene");
+		while (!Object.FindObjectOfType<MainScene>())
+			Run(0.05f);
+		main = Object.FindObjectOfType<MainScene>();
+		hearts = main.GetComponentsInChildren<ParabolaMove>();
+		Assert.Single(hearts);
+		Assert.Equal(Sv.objs[0].transform.position.x, hearts[0].transform.position.x, 0);
+		Assert.Equal(4, Data.GetCollectHeart());
+		Assert.False(Art("DateFinger_0").activeSelf);
+		Run(1.5f);
+		Assert.True(main.heartList[2].activeSelf);
+		Assert.True(Art("DateFinger_0").activeSelf);
+
 		GameProgressData.SceneIndex = (int)PageNumber.PhotoScene;
 		Data.SaveRewardHeart(2);
 		Load("Main", 2f);

@@ -25,11 +25,11 @@ public class RoleTests : EngineTest
 		UserControlAI ai = null;
 		EngineHost.RegisterScene("Walk", () =>
 		{
-			ai = new GameObject("Walker").AddComponent<UserControlAI>();
+			ai = Child(null, "Walker", 5f).AddComponent<UserControlAI>();
 			ai.agent = ai.GetComponent<NavMeshAgent>();
 			ai.rolePairs = new[] { Role(ai.gameObject, "Role1") };
 			if (target.HasValue)
-				ai.target = Child(null, "Target", target.Value.x).transform;
+				ai.target = Child(null, "Target", target.Value.x, target.Value.y, target.Value.z).transform;
 		});
 		Load("Walk");
 		return ai;
@@ -100,18 +100,19 @@ public class RoleTests : EngineTest
 	[Fact]
 	public void AgentWalksToTargetStopsWithinStoppingDistanceAndCallsBackOnce()
 	{
-		UserControlAI ai = Walker(new Vector3(6f, 0f, 0f));
+		Vector3 target = new Vector3(0.4f, 0f, 0.3f);
+		UserControlAI ai = Walker(target);
 		int calls = 0;
 		ai.walkCall = () => calls++;
 		Animator anim = ai.GetComponentInChildren<Animator>();
 		Assert.Equal(1f, anim.GetFloat("Speed"));
 		Run(3f);
-		float x = ai.transform.position.x;
-		Assert.InRange(x, 4.5f, 4.7f);
+		Vector3 stop = ai.transform.position;
+		Assert.InRange(Vector3.Distance(target, stop), 1.3f, 1.5f);
 		Assert.Equal(0f, anim.GetFloat("Speed"));
 		Run(1f);
 		Assert.Equal(1, calls);
-		Assert.Equal(x, ai.transform.position.x);
+		Assert.Equal(stop, ai.transform.position);
 	}
 
 	[Fact]
