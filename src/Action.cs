@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Timed action on a GameObject: step(t) with t going 0..1 over duration, then overCall, then it removes itself.
+/// <summary>
+/// Timed action on a GameObject: step(t) with t going 0..1 over duration, then overCall, then it removes itself.
+/// </summary>
 public class Action : MonoBehaviour
 {
 	public delegate void ActionStep(float time);

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Camera rig that smoothly follows Target, keeping the offset it had when the first target was set, and looks at it.
+/// <summary>
+/// Camera rig that smoothly follows Target, keeping the offset it had when the first target was set, and looks at it.
+/// </summary>
 public class AnimationCamera : MonoBehaviour
 {
 	public float SmoothFactor = 5f;

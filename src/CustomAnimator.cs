@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Character animation component: exposes the role's Animator (float parameter "Speed" while walking).
+/// <summary>
+/// Character animation component: exposes the role's Animator (float parameter "Speed" while walking).
+/// </summary>
 public class CustomAnimator : MonoBehaviour
 {
 	public Animator animator;

@@ -2,8 +2,10 @@ using DG.Tweening;
 using Holoville.HOTween;
 using UnityEngine;
 
-// Turns the NGUI touch messages of its collider into drag events; handlers return bool:
-// an OnTouchEnd handler returning true keeps the object where it was dropped, else it goes back and OnGoBack is raised.
+/// <summary>
+/// Turns the NGUI touch messages of its collider into drag events; handlers return bool:
+/// an OnTouchEnd handler returning true keeps the object where it was dropped, else it goes back and OnGoBack is raised.
+/// </summary>
 public class DragObject : MonoBehaviour
 {
 	public delegate bool EventClick(DragObject sender);
@@ -22,10 +24,10 @@ public class DragObject : MonoBehaviour
 	public event EventMoveEnd OnMoveEnd;
 	public event EventGoBack OnGoBack;
 
-	public bool CanDragMove { get; set; } = true;
+	public bool CanDragMove { get { return mCanDragMove; } set { mCanDragMove = value; } }
 	public bool IsSmoothMove { get; set; }
 	public bool NoTouchEffect { get; set; }
-	public int TouchIncreaseZorder { get; set; } = 10;
+	public int TouchIncreaseZorder { get { return mTouchIncreaseZorder; } set { mTouchIncreaseZorder = value; } }
 	public int Tag { get; set; }
 	public float EffectDuration { get { return mEffectDuration; } }
 	public Vector3 StartScale { get; private set; }
@@ -34,6 +36,8 @@ public class DragObject : MonoBehaviour
 	public Vector3 TouchEffectRotationBy = new Vector3(0f, 0f, 10f);
 	public Vector3 TouchEffectPositionBy = Vector3.zero;
 
+	bool mCanDragMove = true;
+	int mTouchIncreaseZorder = 10;
 	float mScaleBy = 1.2f;
 	float mEffectDuration = 0.2f;
 	float mSmoothSpeed = 15f;

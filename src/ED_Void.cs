@@ -1,2 +1,4 @@
-// Framework callback without arguments.
+/// <summary>
+/// Framework callback without arguments.
+/// </summary>
 public delegate void ED_Void();

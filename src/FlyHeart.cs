@@ -1,8 +1,10 @@
 using UnityEngine;
 using DG.Tweening;
 
-// A reward heart that flies from the screen centre into the page's heart bar ("HeartBar" under "UI Root");
-// the bar fills by 1/HeartsPerBar a heart, counted per page, and the callback gets the fill (1 = full).
+/// <summary>
+/// A reward heart that flies from the screen centre into the page's heart bar ("HeartBar" under "UI Root");
+/// the bar fills by 1/HeartsPerBar a heart, counted per page, and the callback gets the fill (1 = full).
+/// </summary>
 public class FlyHeart
 {
 	public delegate void BarCallback(float barValue);

@@ -7,11 +7,13 @@ using UnityEngine;
 public class GameProgressData : Singleton<GameProgressData>
 {
 	// Page last left (PMiniGame.GotoScene); Main when no page was left yet.
-	public static int SceneIndex { get; set; } = (int)PageNumber.Main;
+	static int sSceneIndex = (int)PageNumber.Main;
+	public static int SceneIndex { get { return sSceneIndex; } set { sSceneIndex = value; } }
 	// Mini-game pages left since the last forced interstitial (LoadingScene resets it).
 	public static int GameLevel { get; set; }
 	// Recorded dance to replay, -1 = none.
-	public static int CurrentVideoIndex { get; set; } = -1;
+	static int sCurrentVideoIndex = -1;
+	public static int CurrentVideoIndex { get { return sCurrentVideoIndex; } set { sCurrentVideoIndex = value; } }
 
 	// 1 until the home page has shown its guide once.
 	public static int FirstTime

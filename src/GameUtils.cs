@@ -3,7 +3,9 @@ using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
 
-// Shared helpers (asserts, touch raycast, NGUI re-parenting and depth, XML files, data tables) and the game's string-keyed event bus.
+/// <summary>
+/// Shared helpers (asserts, touch raycast, NGUI re-parenting and depth, XML files, data tables) and the game's string-keyed event bus.
+/// </summary>
 public class GameUtils : PrefabSingleton<GameUtils>
 {
 	Dictionary<string, List<ED_Void>> mEvents = new Dictionary<string, List<ED_Void>>();

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Tip that a reward heart was earned, shown over the page; a tap closes it.
+/// <summary>
+/// Tip that a reward heart was earned, shown over the page; a tap closes it.
+/// </summary>
 public class HeartTipDialog : MonoBehaviour
 {
 	public static void ShowDialog(PMiniGame scene)

@@ -1,4 +1,6 @@
-// An item whose icon can be switched between its plain and pressed ("_a") sprite.
+/// <summary>
+/// An item whose icon can be switched between its plain and pressed ("_a") sprite.
+/// </summary>
 public interface ILoadIcon
 {
 	void Load(string fix, bool press);

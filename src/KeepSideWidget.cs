@@ -1,7 +1,9 @@
 using DG.Tweening;
 using UnityEngine;
 
-// A widget that slides between its place (its localPosition at Awake) and a spot just off one side of the screen.
+/// <summary>
+/// A widget that slides between its place (its localPosition at Awake) and a spot just off one side of the screen.
+/// </summary>
 public class KeepSideWidget : MonoBehaviour
 {
 	public delegate void EventKeepSideWidget(KeepSideWidget sender);

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Project base of the scene scripts (SceneBase); adds nothing to MonoBehaviour.
+/// <summary>
+/// Project base of the scene scripts (SceneBase); adds nothing to MonoBehaviour.
+/// </summary>
 public class MonoBehaviourBase : MonoBehaviour
 {
 }

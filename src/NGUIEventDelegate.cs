@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Relays the NGUI touch messages of its collider as events: press -> OnTouchBegin, drag -> OnMoving, release -> OnTouchEnd.
+/// <summary>
+/// Relays the NGUI touch messages of its collider as events: press -> OnTouchBegin, drag -> OnMoving, release -> OnTouchEnd.
+/// </summary>
 public class NGUIEventDelegate : MonoBehaviour
 {
 	public delegate void EventHandler(NGUIEventDelegate sender);

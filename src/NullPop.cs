@@ -1,9 +1,11 @@
 using DG.Tweening;
 using UnityEngine;
 
-// Popup base: Show pops it in, Hide scales it out, deactivates it and calls back.
-// A plain NullPop is the note of the GameUtils event "ShowNullPop" (e.g. the dance bar is full):
-// it listens for it, starts hidden, and pops up for 2 s each time.
+/// <summary>
+/// Popup base: Show pops it in, Hide scales it out, deactivates it and calls back.
+/// A plain NullPop is the note of the GameUtils event "ShowNullPop" (e.g. the dance bar is full):
+/// it listens for it, starts hidden, and pops up for 2 s each time.
+/// </summary>
 public class NullPop : MonoBehaviour
 {
 	void Awake()

@@ -1,8 +1,10 @@
 using UnityEngine;
 using DG.Tweening;
 
-// A shampoo bubble on the hair: once the water's sphere collider ("HairWaterCollider") reaches it, it leaves its
-// root at once (the scene counts the bubbles left there), stops being hit, and shrinks away.
+/// <summary>
+/// A shampoo bubble on the hair: once the water's sphere collider ("HairWaterCollider") reaches it, it leaves its
+/// root at once (the scene counts the bubbles left there), stops being hit, and shrinks away.
+/// </summary>
 public class P005Bubble : MonoBehaviour
 {
 	public float washRadius = 0.05f;

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// A perfume bottle: counts the time it sprays while enabled and reports once when sprayTime is reached.
+/// <summary>
+/// A perfume bottle: counts the time it sprays while enabled and reports once when sprayTime is reached.
+/// </summary>
 public class P005Perfume : MonoBehaviour
 {
 	public delegate void PerfumeEvent(P005Perfume perfume);

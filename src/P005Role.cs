@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// The spa scene's prince: mesh colliders of named parts (the MeshCollider on the child "<part>_Collider" if there
-// is one, else on the child "<part>"; the scene gives it its mesh), animator switches and the skin tone.
+/// <summary>
+/// The spa scene's prince: mesh colliders of named parts (the MeshCollider on the child "<part>_Collider" if there
+/// is one, else on the child "<part>"; the scene gives it its mesh), animator switches and the skin tone.
+/// </summary>
 public class P005Role : MonoBehaviour
 {
 	public int SkinIndex { get; private set; }

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// MonoBehaviour singleton: the live instance in the scene, or one made on a kept GameObject named after T.
+/// <summary>
+/// MonoBehaviour singleton: the live instance in the scene, or one made on a kept GameObject named after T.
+/// </summary>
 public class PrefabSingleton<T> : MonoBehaviour where T : PrefabSingleton<T>
 {
 	static T mInstance;

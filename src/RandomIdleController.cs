@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// While isEnable, asks the role's Animator for a random idle ("IdleIndex" 1..idleCount, then "Idle") every interval seconds.
+/// <summary>
+/// While isEnable, asks the role's Animator for a random idle ("IdleIndex" 1..idleCount, then "Idle") every interval seconds.
+/// </summary>
 public class RandomIdleController : MonoBehaviour
 {
 	public bool isEnable = false;

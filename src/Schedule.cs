@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Timers bound to a GameObject: a hidden runner component is added to it, so its callbacks die with it.
+/// <summary>
+/// Timers bound to a GameObject: a hidden runner component is added to it, so its callbacks die with it.
+/// </summary>
 public static class Schedule
 {
 	public delegate void ScheduleCallback(float dt);
@@ -49,7 +51,11 @@ public static class Schedule
 		{
 			return;
 		}
-		Runner runner = target.GetComponent<Runner>() ?? target.AddComponent<Runner>();
+		Runner runner = target.GetComponent<Runner>();
+		if (!runner)
+		{
+			runner = target.AddComponent<Runner>();
+		}
 		runner.entries.Add(new Entry { callback = callback, delay = delay, once = once });
 	}
 

@@ -1,4 +1,6 @@
-// Plain lazy singleton: the first read of Instance creates the one T.
+/// <summary>
+/// Plain lazy singleton: the first read of Instance creates the one T.
+/// </summary>
 public class Singleton<T> where T : class
 {
 	static T mInstance;

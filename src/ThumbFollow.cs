@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Thumb of a RadioSlider: sits on the circle of the radial fill (value 1 = top) and sparkles while it moves.
+/// <summary>
+/// Thumb of a RadioSlider: sits on the circle of the radial fill (value 1 = top) and sparkles while it moves.
+/// </summary>
 public class ThumbFollow : MonoBehaviour
 {
 	public float radius = 40f;

@@ -1,8 +1,10 @@
 using UnityEngine;
 using DG.Tweening;
 
-// A tray of drag tools (the DragObjects among its children): slides between where the scene placed it
-// (on screen) and that place + outOffset (off screen, where it starts); forwards its tools' drag events.
+/// <summary>
+/// A tray of drag tools (the DragObjects among its children): slides between where the scene placed it
+/// (on screen) and that place + outOffset (off screen, where it starts); forwards its tools' drag events.
+/// </summary>
 public class TrayContainer : MonoBehaviour
 {
 	public Vector3 outOffset = new Vector3(0f, -400f, 0f);

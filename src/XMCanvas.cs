@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Paint-on-mesh canvas: strokes hit this object's MeshCollider and mark a draw mask at the hit's texture
-// coordinate; the canvas shader shows _TargetTex where _DrawTex is painted and _MainTex elsewhere.
+/// <summary>
+/// Paint-on-mesh canvas: strokes hit this object's MeshCollider and mark a draw mask at the hit's texture
+/// coordinate; the canvas shader shows _TargetTex where _DrawTex is painted and _MainTex elsewhere.
+/// </summary>
 public class XMCanvas : MonoBehaviour
 {
 	// Draw mask resolution, and brush radius (UV units) for a brush size of 1.

@@ -13,7 +13,7 @@ public static class WJUtils
 	public static List<string> Requests = new List<string>();
 	public static bool HostNetworkAvailable, HostUseNewAndroidAdRule, HostAdsVisible;
 	public static List<object> HostProductInfo = new List<object>();
-	public static bool AdsRemoved;
+	static bool AdsRemoved;
 	static readonly HashSet<string> purchased = new HashSet<string>(), freeUnlocked = new HashSet<string>();
 	static float lastClick = -1f;
 

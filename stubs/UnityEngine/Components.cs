@@ -95,7 +95,6 @@ namespace UnityEngine
 		}
 	}
 
-	// Nothing is drawn and nobody asks what plays: Play and Stop are accepted and do nothing.
 	// Nothing is drawn; play state is kept so that a run can read it.
 	public class ParticleSystem : Component
 	{
