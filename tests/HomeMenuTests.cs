@@ -121,7 +121,7 @@ public class HomeMenuTests : EngineTest
 		Load("P001");
 		Data.SaveRewardHeart(1);
 		Object.FindObjectOfType<PMiniGame>().GotoScene("Main", "LoadingScene");
-		while (!Object.FindObjectOfType<MainScene>())
+		for (int i = 0; i < 200 && !Object.FindObjectOfType<MainScene>(); i++)
 			Run(0.05f);
 		main = Object.FindObjectOfType<MainScene>();
 		hearts = main.GetComponentsInChildren<ParabolaMove>();
