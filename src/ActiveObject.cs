@@ -72,7 +72,7 @@ public class ActiveObject : PrefabSingleton<ActiveObject>
     public Object FindObject(string listName, int index)
     {
         var list = GetList(listName);
-        if (index < 0 || index >= list.Count)
+        if (list == null || index < 0 || index >= list.Count)
         {
             Debug.LogError("Out of list");
             return null;
@@ -92,7 +92,7 @@ public class ActiveObject : PrefabSingleton<ActiveObject>
     public GameObject FindGameObject(string objName, int index)
     {
         var list = GetList(objName);
-        if (index < 0 || index >= list.Count)
+        if (list == null || index < 0 || index >= list.Count)
         {
             Debug.LogError("Out of list");
             return null;

@@ -298,7 +298,8 @@ public class Common
 		{
 			return ;
 		}
-		if (s_chartBoostCount == 3 || forceCount || forceShow)
+		// At least 3, since the counter goes on rising while ads are removed.
+		if (s_chartBoostCount >= 3 || forceCount || forceShow)
 		{
 			Debug.Log("have show Chartboost by JD!");
 			WJUtils.ShowChartboost(location);

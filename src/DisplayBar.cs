@@ -4,8 +4,8 @@ using DG.Tweening;
 using System;
 
 /// <summary>
-/// Horizontal bar of slots (markList) holding dragged items; each slot's node and type move
-/// together when items are inserted, dragged out or deleted.
+/// Horizontal bar of slots (markList) holding dragged items; each slot's node, type and slider
+/// duration (value) move together when items are inserted, dragged out or deleted.
 /// </summary>
 public class DisplayBar : MonoBehaviour
 {
@@ -201,6 +201,14 @@ public class DisplayBar : MonoBehaviour
         newMark.node = node;
         newMark.type = type;
 
+        // A node placed again keeps a single close button.
+        foreach (Transform child in node.transform)
+        {
+            if (child.gameObject.name.StartsWith("Close"))
+            {
+                Destroy(child.gameObject);
+            }
+        }
         GameObject deleteButton = NGUITools.AddChild(node, close);
         Vector2 localButtonPos = new Vector2(node.GetComponent<UISprite>().width / 4, node.GetComponent<UISprite>().height / 2);
         deleteButton.transform.localPosition = localButtonPos;
@@ -266,8 +274,8 @@ public class DisplayBar : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies node and type one slot right, from the first empty slot down to index + 1, freeing
-    /// slot index for the incoming item.
+    /// Copies node, type and value one slot right, from the first empty slot down to index + 1,
+    /// freeing slot index for the incoming item.
     /// </summary>
     void changeMarkNode(int index)
     {
@@ -281,6 +289,7 @@ public class DisplayBar : MonoBehaviour
 
                 current.node = last.node;
                 current.type = last.type;
+                current.value = last.value;
             }
         }
     }
@@ -367,6 +376,7 @@ public class DisplayBar : MonoBehaviour
 
             last.node= current.node;
             last.type= current.type;
+            last.value= current.value;
 
             i++;
         }

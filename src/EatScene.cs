@@ -178,7 +178,7 @@ public class EatScene:PMiniGame
 				Common.PlaySoundEffect("P008:008");
 				mFingerTip.SetActive(true);
 			});
-			sequence.Append (mFingerTip.transform.DOMove(targetPos,2.5f)).SetEase(Ease.InOutSine);
+			sequence.Append (mFingerTip.transform.DOMove(targetPos,2.5f).SetEase(Ease.InOutSine));
 			sequence.AppendCallback (()=>{
 				mFingerTip.SetActive(false);
 				mFingerTip.transform.position = mFingerOriginPos;
@@ -187,7 +187,7 @@ public class EatScene:PMiniGame
 			sequence.AppendCallback (()=>{
 				mFingerTip.SetActive(true);
 			});
-			sequence.Append (mFingerTip.transform.DOMove(targetPos,2.5f)).SetEase(Ease.InOutSine);
+			sequence.Append (mFingerTip.transform.DOMove(targetPos,2.5f).SetEase(Ease.InOutSine));
 			sequence.AppendCallback (()=>{
 				mFingerTip.SetActive(false);
 				mFingerTip.transform.position = mFingerOriginPos;
@@ -196,7 +196,7 @@ public class EatScene:PMiniGame
 			sequence.AppendCallback (()=>{
 				mFingerTip.SetActive(true);
 			});
-			sequence.Append (mFingerTip.transform.DOMove(targetPos,2.5f)).SetEase(Ease.InOutSine);
+			sequence.Append (mFingerTip.transform.DOMove(targetPos,2.5f).SetEase(Ease.InOutSine));
 			sequence.AppendCallback (()=>{
 				mFingerTip.SetActive(false);
 				mFingerTip.transform.position = mFingerOriginPos;

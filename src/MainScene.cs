@@ -332,6 +332,8 @@ public class MainScene : PMiniGame
             // 现在所有的爱心都是第一个页面发放
 			Singleton<GameProgressData>.Instance.ChangeCollectHeart(Singleton<GameProgressData>.Instance.GetRewardHeart());
 			Singleton<GameProgressData>.Instance.SaveRewardHeart(0);
+			// The slots show the count with the reward just collected.
+			InitHeart();
 
 			// 进入的时候的移动，第一个页面的不需要移动，需要move到最后然后回弹到第一个
             scroll.canScroll = false;

@@ -29,6 +29,10 @@ public class MaterialReplace : MonoBehaviour
 
             // Read at Start, so a subclass must fill the entries before calling this.
             element.originMaterial = element.render.materials;
+            // One replacement a slot: slots without one keep their material, extra ones are unused.
+            var replace = (Material[])element.originMaterial.Clone();
+            System.Array.Copy(element.replaceMaterial, replace, System.Math.Min(replace.Length, element.replaceMaterial.Length));
+            element.replaceMaterial = replace;
         }
     }
 
@@ -100,17 +104,19 @@ public class MatirialReplaceTarget : MaterialReplace
             }
         }
 
+        // Entries set in the inspector stay first; the child renderers' entries follow them.
+        var first = replacementList.List.Count;
         for (var i = 0; i < replaceList.Count; ++i)
         {
             replacementList.List.Add(new Replacement());
             // One slot per current material, so the whole array is replaced.
-            replacementList.List[i].replaceMaterial = new Material[replaceList[i].materials.Length];
+            replacementList.List[first + i].replaceMaterial = new Material[replaceList[i].materials.Length];
         }
 
         var replaceListIndex = 0;
-        foreach (var element in replacementList.List)
+        foreach (var element in replacementList.List.GetRange(first, replaceList.Count))
         {
-            // Entries pair with replaceList by position.
+            // The added entries pair with replaceList by position.
             element.render = replaceList[replaceListIndex];
             for (var i = 0; i < element.replaceMaterial.Length; ++i)
             {

@@ -26,7 +26,9 @@ public class RadioSlider : MonoBehaviour
 	{
 		GameUtils.ASSERT (forground != null, "forground null");
 		GameUtils.ASSERT (thumb != null, "thumb null", true);
-		thumb.gameObject.SetActive (false);
+		if (thumb) {
+			thumb.gameObject.SetActive (false);
+		}
 		if (useThumb) {
 			forground.gameObject.SetActive(false);
 		}
@@ -48,7 +50,7 @@ public class RadioSlider : MonoBehaviour
 		if (!start) {
 			Action.stopAllAction (gameObject);
 		}
-		if (useThumb) {
+		if (thumb && useThumb) {
 			thumb.ResetPoition ();
 		} 
 	}
@@ -64,7 +66,7 @@ public class RadioSlider : MonoBehaviour
 			return;
 		}
 		forground.gameObject.SetActive(true);
-		if (useThumb) {
+		if (thumb && useThumb) {
 			thumb.gameObject.SetActive (true);
 		}
 		

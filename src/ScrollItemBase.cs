@@ -96,12 +96,12 @@ public abstract class ScrollItemBase : MonoBehaviour {
 
 	/// <summary>
 	/// Pulls the icon out of the list only when the drag goes mostly across the scroll direction,
-	/// within 10 units the other way, past dragOffset.
+	/// within 10 units the other way, past dragOffset (negative for Right, positive for Left).
 	/// </summary>
 	protected void OpenMove (DragObject sender, Vector2 delta) {
 		float dragOff = scroll.GetDragOffset ();
 		if ((scroll.dir & ScrollBase.Direction.LeftRignt) != 0) {
-			if (delta.x < dragOff && Mathf.Abs (delta.y) <= 10.0f) {
+			if ((dragOff < 0 ? delta.x < dragOff : delta.x > dragOff) && Mathf.Abs (delta.y) <= 10.0f) {
 				GameUtils.ChangeWidget (this.rootWidget.gameObject, icon);
 				scroll.Enabled = false;
 				sender.CanDragMove = true;

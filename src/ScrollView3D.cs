@@ -118,8 +118,8 @@ public class ScrollView3D : MonoBehaviour
         }
         if (vertical)
         {
-            if (moveStart.transform.position.y > start.transform.position.y
-                  || moveEnd.transform.position.y < end.transform.position.y)
+            if (moveStart.transform.position.y < start.transform.position.y
+                  || moveEnd.transform.position.y > end.transform.position.y)
                 temp = temp / backStrength;
         }
     }
@@ -176,7 +176,8 @@ public class ScrollView3D : MonoBehaviour
                 canScroll = false;
                 transform.DOMoveY(transform.position.y + offsetNeed.y + offset.y, time).OnComplete(() => {
                     canScroll = true;
-                    if(call != null)
+                    // With both axes the horizontal tween already calls back.
+                    if(call != null && !horizontal)
                         call();
                 });
             }
@@ -239,6 +240,9 @@ public class ScrollView3D : MonoBehaviour
     private void CheckCenter()
     {
         Collider[] hitDates = Physics.OverlapSphere(midLine.transform.position, midRadiu);
+        // The centered item stays while it still touches the mid line, even when another does too.
+        if (System.Array.Exists(hitDates, h => h.GetComponent<ScrollItem3D>() && h.GetComponent<ScrollItem3D>().index == currentIndex))
+            return;
         for (int i = 0; i < hitDates.Length; i++)
         {
             ScrollItem3D item = hitDates[i].GetComponent<ScrollItem3D>();

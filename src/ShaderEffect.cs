@@ -63,6 +63,8 @@ public class ShaderEffect : MatirialReplaceTarget
                     return;
                 }
                 danceState = true;
+                // Stops a running fade-out, as the fade-out stops the fade-in.
+                Action.stopAllAction(this.gameObject);
                 Action.runAction(this.gameObject, (float time) =>
                 {
                     foreach (MaterialReplace.Replacement rep in replacementList.List)

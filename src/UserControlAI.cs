@@ -40,6 +40,8 @@ public class UserControlAI : RoleChange
             {
                 targetPos = target.position;
                 agent.SetDestination(targetPos);
+                // A walk that ended stopped the agent, so it is resumed for the new target.
+                agent.Resume();
                 characterAnimation.animator.SetFloat("Speed", 1f);
             }
             // Distance is measured from this transform. Inside stoppingDistance the walk ends,

@@ -87,9 +87,8 @@ public class RoleXML : MonoBehaviour
             {
                 if (childnode2.Name == "time")
                 {
-                    // float.Parse follows the current culture, so under a comma-decimal locale
-                    // "1.5" does not read as one and a half.
-                    type.time = float.Parse(childnode2.InnerText);
+                    // Read with the invariant culture that the saved file is written in, whatever the locale.
+                    type.time = float.Parse(childnode2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (childnode2.Name == "location")
                 {

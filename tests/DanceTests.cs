@@ -65,7 +65,8 @@ public class DanceTests : EngineTest
 			Pad(slot, 100f);
 			RadioSlider rs = slot.AddComponent<BarItem>().userData = Child(slot, "Slider").AddComponent<RadioSlider>();
 			rs.forground = Child(rs.gameObject, "Fill").AddComponent<UISprite>();
-			rs.thumb = Child(rs.gameObject, "Thumb").AddComponent<ThumbFollow>();
+			if (i < 3)
+				rs.thumb = Child(rs.gameObject, "Thumb").AddComponent<ThumbFollow>();
 		}
 		m.scrollLayer = Layer(ui, "Moves", "Moveprincess_01", "Moveprincess_02", "Moveprincess_03");
 		m.container = Layer(ui, "Effects", "Star");
@@ -212,6 +213,7 @@ public class DanceTests : EngineTest
 		Drag(Slots()[0].node.transform.position, Slots()[2].transform.position, UICamera.mainCamera);
 		Run(0.6f);
 		Assert.Equal(new List<int> { 1, 2, 0 }, Order());
+		Assert.Equal(new[] { 1.2f, 1.4f, 1f }, new[] { Slots()[0].value, Slots()[1].value, Slots()[2].value });
 		Assert.Equal("Dance0", GameObject.Find("Role").GetComponent<Animator>().CurrentState);
 		for (int i = 0; i < 3; i++)
 			Assert.Equal(Slots()[i].transform.localPosition.x, Slots()[i].node.transform.localPosition.x, 1);

@@ -166,6 +166,59 @@ public class HomeMenuTests : EngineTest
 	}
 
 	[Fact]
+	public void TheCentredItemHoldsWhileTwoOverlapAndAMoveOnBothAxesCallsBackOnce()
+	{
+		Load("Main", 4f);
+		Sv.midRadiu = 1.2f;
+		Sv.transform.position = new Vector3(-4.5f, 0f, 0f);
+		int first = -1;
+		for (int f = 0; f < 4; f++)
+		{
+			EngineHost.Step(1f / 30f);
+			if (f == 0)
+				first = Sv.currentIndex;
+			Assert.Equal(first, Sv.currentIndex);
+		}
+		Sv.vertical = true;
+		int calls = 0;
+		Sv.MoveTo(2, 0.5f, Vector3.zero, () => calls++);
+		Run(1f);
+		Assert.Equal(1, calls);
+	}
+
+	[Fact]
+	public void AColumnFollowsADragInsideItsBounds()
+	{
+		EngineHost.RegisterScene("Column", () =>
+		{
+			GameObject camera = Child(null, "Main Camera", 0f, -6f, -10f);
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			UiCamera(new GameObject("UI Root")).cullingMask = 1 << 5;
+			GameObject root = new GameObject("Root");
+			ScrollView3D column = Child(root, "Scroll").AddComponent<ScrollView3D>();
+			column.horizontal = false;
+			column.cell = new Vector2(0f, 3f);
+			column.moveOffset = new Vector2(0f, 1f);
+			column.start = Child(root, "start", 0f, -2f);
+			column.end = Child(root, "end", 0f, -8f);
+			column.midLine = Child(root, "midLine", 0f, -5f);
+			column.touchEvent = () => {};
+			for (int i = 0; i < 5; i++)
+			{
+				GameObject item = Child(column.gameObject, "Item" + i);
+				item.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+				item.AddComponent<ScrollItem3D>();
+				item.AddComponent<NGUIEventDelegate>();
+			}
+		});
+		Load("Column");
+		Vector3 p = Sv.objs[1].transform.position;
+		Drag(p, p + new Vector3(0f, 1f, 0f));
+		Assert.InRange(Sv.transform.position.y, 0.8f, 1.2f);
+	}
+
+	[Fact]
 	public void LocksHideWhenSpaIsBoughtOrTheSceneIsVideoUnlocked()
 	{
 		Load("Main");

@@ -58,29 +58,39 @@ public class MaterialTests : EngineTest
 	public void ReplaceMaterialTogglesOneEntryAndReplaceAllTogglesEveryEntry()
 	{
 		MaterialReplace mr = null;
-		Material a = Mat("A"), b = Mat("B"), c = Mat("C"), x = Mat("X"), y = Mat("Y");
-		Renderer r0 = null, r1 = null;
+		MatirialReplaceTarget target = null;
+		Material a = Mat("A"), b = Mat("B"), c = Mat("C"), d = Mat("D"), x = Mat("X"), y = Mat("Y");
+		Renderer r0 = null, r1 = null, r2 = null, body = null;
 		EngineHost.RegisterScene("Swap", () =>
 		{
 			mr = new GameObject("Swap").AddComponent<MaterialReplace>();
 			r0 = Mesh(mr.gameObject, "R0", a, b);
 			r1 = Mesh(mr.gameObject, "R1", c);
-			mr.replacementList.List.Add(new MaterialReplace.Replacement { render = r0, replaceMaterial = new[] { x, x } });
-			mr.replacementList.List.Add(new MaterialReplace.Replacement { render = r1, replaceMaterial = new[] { y } });
+			r2 = Mesh(mr.gameObject, "R2", d);
+			mr.replacementList.List.Add(new MaterialReplace.Replacement { render = r0, replaceMaterial = new[] { x } });
+			mr.replacementList.List.Add(new MaterialReplace.Replacement { render = r1, replaceMaterial = new[] { y, y } });
+			target = new GameObject("Target").AddComponent<MatirialReplaceTarget>();
+			target.targetMaterial = y;
+			body = Mesh(target.gameObject, "Body", a, b);
+			target.replacementList.List.Add(new MaterialReplace.Replacement { render = r2, replaceMaterial = new[] { x } });
 		});
 		Load("Swap");
 		mr.ReplaceMaterial(0);
-		Assert.Equal(new[] { x, x }, r0.materials);
+		Assert.Equal(new[] { x, b }, r0.materials);
 		Assert.Equal(new[] { c }, r1.materials);
 		mr.ReplaceMaterial(0);
 		Assert.Equal(new[] { a, b }, r0.materials);
 		mr.ReplaceMaterial(2);
 		Assert.Contains(EngineHost.Log, l => l.Contains("Out of list"));
 		mr.ReplaceAllMaterial();
-		Assert.Equal(new[] { x, x }, r0.materials);
+		Assert.Equal(new[] { x, b }, r0.materials);
 		Assert.Equal(new[] { y }, r1.materials);
 		mr.ReplaceAllMaterial();
 		Assert.Equal(new[] { a, b }, r0.materials);
 		Assert.Equal(new[] { c }, r1.materials);
+
+		target.ReplaceAllMaterial();
+		Assert.Equal(new[] { x }, r2.materials);
+		Assert.Equal(new[] { y, y }, body.materials);
 	}
 }

@@ -113,6 +113,9 @@ public class RoleTests : EngineTest
 		Run(1f);
 		Assert.Equal(1, calls);
 		Assert.Equal(stop, ai.transform.position);
+		ai.target = Child(null, "Next", 5f).transform;
+		Run(3f);
+		Assert.Equal(2, calls);
 	}
 
 	[Fact]

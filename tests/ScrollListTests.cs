@@ -191,6 +191,24 @@ public class ScrollListTests : EngineTest
 	}
 
 	[Fact]
+	public void AListOnTheLeftPullsAnIconOutOnlyOnADragToTheRight()
+	{
+		Open("carpet0", true, true, ScrollBase.Direction.Left);
+		bool pulled = false;
+		scroll.OnItemMoving = it =>
+		{
+			pulled |= it.icon.transform.parent.name == "DragLayer";
+			return false;
+		};
+		Vector3 p = Item(0).icon.transform.position;
+		Drag(p, p + new Vector3(-30f, 0f, 0f), cam);
+		Run(0.4f);
+		Assert.False(pulled);
+		Drag(p, p + new Vector3(60f, 0f, 0f), cam);
+		Assert.True(pulled);
+	}
+
+	[Fact]
 	public void SlidesOnlyFromRestWithInputOffWhileMoving()
 	{
 		Open("carpet0");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using UnityEngine;
@@ -160,6 +161,8 @@ public class ServiceTests : EngineTest
 		Assert.Same(cam, registry.FindObject("Cam"));
 		Assert.Null(registry.FindGameObject<Camera>("A"));
 		Assert.Null(registry.GetList("none"));
+		Assert.Null(registry.FindObject("none", 0));
+		Assert.Null(registry.FindGameObject("none", 0));
 		Assert.Contains("Error: No Objectnone", EngineHost.Log);
 	}
 
@@ -180,7 +183,18 @@ public class ServiceTests : EngineTest
 		XmlDocument doc = new XmlDocument();
 		doc.LoadXml("<r><types><e><time>2.5</time><location>Back_02</location><x>1</x></e></types><order><i>4</i><i>1</i></order></r>");
 		xml.savedType.Clear();
-		xml.LoadType((XmlElement)doc.DocumentElement.FirstChild);
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			xml.LoadType((XmlElement)doc.DocumentElement.FirstChild);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 		xml.LoadOrder((XmlElement)doc.DocumentElement.LastChild);
 		Assert.Equal(2.5f, xml.savedType.typeList[0].time);
 		Assert.Equal("Back_02", xml.savedType.typeList[0].location);

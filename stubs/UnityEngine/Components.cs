@@ -131,13 +131,15 @@ namespace UnityEngine
 	{
 		public float speed = 3.5f;
 		[NonSerialized] Vector3 dest;
-		[NonSerialized] bool hasDest;
+		[NonSerialized] bool hasDest, stopped;
 		public bool SetDestination(Vector3 target) { dest = target; hasDest = true; return true; }
-		public void Stop() => hasDest = false;
+		// As in the engine, a stopped agent keeps its path and moves again only after Resume.
+		public void Stop() => stopped = true;
+		public void Resume() => stopped = false;
 		void ITick.Tick(float dt)
 		{
 			Vector3 pos = transform.position, to = dest - pos;
-			if (!enabled || !hasDest || to.magnitude <= 1e-3f) return;
+			if (!enabled || !hasDest || stopped || to.magnitude <= 1e-3f) return;
 			transform.position = Vector3.MoveTowards(pos, dest, speed * dt);
 			if (to.x * to.x + to.z * to.z > 1e-8f) transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z));
 		}
