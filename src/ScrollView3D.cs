@@ -241,7 +241,7 @@ public class ScrollView3D : MonoBehaviour
     {
         Collider[] hitDates = Physics.OverlapSphere(midLine.transform.position, midRadiu);
         // The centered item stays while it still touches the mid line, even when another does too.
-        if (System.Array.Exists(hitDates, h => h.GetComponent<ScrollItem3D>() && h.GetComponent<ScrollItem3D>().index == currentIndex))
+        if (System.Array.Exists(hitDates, h => { ScrollItem3D s = h.GetComponent<ScrollItem3D>(); return s && s.index == currentIndex; }))
             return;
         for (int i = 0; i < hitDates.Length; i++)
         {
