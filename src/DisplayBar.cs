@@ -41,7 +41,7 @@ public class DisplayBar : MonoBehaviour
     private List<BarItem> markList = new List<BarItem>();
     private bool enable = true;
     private int lastItemNum = 3;
-    private int tempType = -1;
+    private int dragType = -1;
 
     private BarItem currentMark;
     private BarItem collidedMark;
@@ -66,10 +66,10 @@ public class DisplayBar : MonoBehaviour
             {
                 if(b.node)
                 {
-                    BoxCollider[] bcc = b.node.GetComponentsInChildren<BoxCollider>();
-                    foreach (BoxCollider n in bcc)
+                    BoxCollider[] colliders = b.node.GetComponentsInChildren<BoxCollider>();
+                    foreach (BoxCollider box in colliders)
                     {
-                        n.enabled = enable;
+                        box.enabled = enable;
                     }
                 }         
             }
@@ -144,7 +144,7 @@ public class DisplayBar : MonoBehaviour
     /// Shifts every occupied slot at or after index one step right, opening a gap where the dragged
     /// item would land.
     /// </summary>
-    void runOvalCompareIndex(int index)
+    void runShiftFromIndex(int index)
     {
         foreach (BarItem m in markList)
         {
@@ -437,8 +437,8 @@ public class DisplayBar : MonoBehaviour
         {
             // Without the slider effect the same "a" suffix is applied after a plain timed action
             // of currentSliderDuration.
-            Action playslider = Action.runAction(gameObject, null, currentSliderDuration);
-            playslider.overCall += new ED_Void(() =>
+            Action timer = Action.runAction(gameObject, null, currentSliderDuration);
+            timer.overCall += new ED_Void(() =>
             {
                 if (mark.node)
                 {
@@ -519,26 +519,26 @@ public class DisplayBar : MonoBehaviour
                 }
                 else
                 {
-                    BarItem tempMark = raycastHit.collider.gameObject.GetComponent<BarItem>();
-                    if(tempMark)
+                    BarItem hitMark = raycastHit.collider.gameObject.GetComponent<BarItem>();
+                    if(hitMark)
                     {
                         if(state == CollitionState.NOMARK || state == CollitionState.MARKNOTSAME)
                         {
-                            runOvalCompareIndex(tempMark.index);
+                            runShiftFromIndex(hitMark.index);
                             state = CollitionState.WITHMARK;
                         }
-                        if (currentMark && currentMark != tempMark)
+                        if (currentMark && currentMark != hitMark)
                         {
                             state = CollitionState.MARKNOTSAME;
                             // Moving right over slots returns the previously marked item to its
                             // own position so only one gap stays open.
-                            if(tempMark.index > currentMark.index)
+                            if(hitMark.index > currentMark.index)
                             {
                                 runMove(currentMark, null, currentMark.index);
                             }
                         }
-                        currentMark = tempMark;
-                        return tempMark;
+                        currentMark = hitMark;
+                        return hitMark;
                     }
                 }
             }
@@ -578,15 +578,15 @@ public class DisplayBar : MonoBehaviour
     /// </summary>
     public List<int> getOrder()
     {
-        List<int> temp = new List<int>();
+        List<int> types = new List<int>();
         foreach (BarItem b in markList)
         {
             if (b.node)
             {
-                temp.Add(b.type);
+                types.Add(b.type);
             }
         }
-        return temp;
+        return types;
     }
 
     bool OnTouchBegin(DragObject obj)
@@ -596,7 +596,7 @@ public class DisplayBar : MonoBehaviour
         obj.GetComponent<BoxCollider>().enabled = false;
         BarItem barItem = getMarkByNode(obj.gameObject);
         currentSliderDuration = barItem.value;
-        tempType = barItem.type;
+        dragType = barItem.type;
 
         // Tag 100 means the item is still inside its own slot; OnMoving swaps it for the slot type
         // once it leaves.
@@ -624,11 +624,11 @@ public class DisplayBar : MonoBehaviour
             {
                 if (GameUtils.raycastHit(bar.markName, true, out rh, "NGUI", 100f))
                 {
-                    BarItem temp = rh.collider.gameObject.GetComponent<BarItem>();
-                    if (temp)
+                    BarItem hitMark = rh.collider.gameObject.GetComponent<BarItem>();
+                    if (hitMark)
                     {
                         hasMarkCollided = true;
-                        runBack(temp.index);
+                        runBack(hitMark.index);
                     }
                 }
             }
@@ -671,11 +671,11 @@ public class DisplayBar : MonoBehaviour
         {
             if (collidedMark)
             {
-                changeItem(obj.gameObject, collidedMark, tempType);
+                changeItem(obj.gameObject, collidedMark, dragType);
                 complete(obj);
                 if (changeCallBack != null)
                 {
-                    changeCallBack(tempType, true);
+                    changeCallBack(dragType, true);
                 }
                 Common.PlaySoundEffect("Common:012");
             }
@@ -686,10 +686,10 @@ public class DisplayBar : MonoBehaviour
         }
         else
         {
-            BarItem currentMark = getMarkByNode(obj.gameObject);
-            if (currentMark)
+            BarItem ownMark = getMarkByNode(obj.gameObject);
+            if (ownMark)
             {
-                runMove(currentMark, null, currentMark.index);
+                runMove(ownMark, null, ownMark.index);
                 complete(obj);
             }
         }

@@ -25,7 +25,7 @@ public class SceneManual : SceneBase
     public KeepSideWidget nextBtn;
     public ScrollLayer container;
     DanceState state;
-    BarItem data;
+    BarItem collidedMark;
     public List<GameObject> barItemList = new List<GameObject>();
     public List<GameObject> barIconList = new List<GameObject>();
 
@@ -102,7 +102,7 @@ public class SceneManual : SceneBase
         // The scroll layer is destroyed after it slides out, so scrollLayer must not be used once
         // DANCE begins.
         widget = scrollLayer.gameObject.GetComponent<KeepSideWidget>();
-        widget.MoveOut(0.5f, Ease.InOutBack, (KeepSideWidget KeepSideWidget) =>
+        widget.MoveOut(0.5f, Ease.InOutBack, (KeepSideWidget sender) =>
             {
                 Destroy(scrollLayer.gameObject);
             }
@@ -160,13 +160,13 @@ public class SceneManual : SceneBase
             Continue();
             container.Enabled = false;
             KeepSideWidget widget = container.gameObject.GetComponent<KeepSideWidget>();
-            widget.MoveOut(0.5f, Ease.InOutBack, (KeepSideWidget KeepSideWidget) =>
+            widget.MoveOut(0.5f, Ease.InOutBack, (KeepSideWidget sender) =>
                 {
                     Destroy(container.gameObject);
                 }
                            , 0f);
             widget = bar.gameObject.GetComponent<KeepSideWidget>();
-            widget.MoveOut(0.5f, Ease.InOutBack, (KeepSideWidget KeepSideWidget) =>
+            widget.MoveOut(0.5f, Ease.InOutBack, (KeepSideWidget sender) =>
                 {
                     Destroy(bar.gameObject);
                 }
@@ -327,23 +327,23 @@ public class SceneManual : SceneBase
         {
             scrollLayer.SetIsNewSign(sender.Template.key, false);
         }
-        // data holds the bar slot under the dragged item, or null if there is none. It is
+        // collidedMark holds the bar slot under the dragged item, or null if there is none. It is
         // refreshed on every move and read by OnMoveEnd and Onback.
-        data = bar.isCollided();
+        collidedMark = bar.isCollided();
     }
 
     bool OnMoveEnd(ScrollItem sender, Vector3 collisionPos)
     {
         // True means the drop landed on a bar slot.
-        return data != null;
+        return collidedMark != null;
     }
     void Onback(ScrollItem sender)
     {
         // Unity's object test, so a destroyed slot counts as none. Here the duration is set after
         // the item changes, and the dance and Next check run even without a slot.
-        if (data)
+        if (collidedMark)
         {
-            bar.changeItem(sender.mIcon.gameObject, data, sender.index);			
+            bar.changeItem(sender.mIcon.gameObject, collidedMark, sender.index);			
             bar.currentSliderDuration = roleController.getAnimationDuration(sender.index);
             sender.CloneIcon(true);
         }

@@ -75,24 +75,24 @@ public class RoleXML : MonoBehaviour
     /// Appends one entry per child element, reading its time and location children and ignoring any
     /// others. Existing entries stay, so call Clear first to replace them.
     /// </summary>
-    public void LoadType(XmlElement node1)
+    public void LoadType(XmlElement typeListNode)
     {
-        XmlNodeList nodeList1 = node1.ChildNodes;
-        for (int i = 0; i < nodeList1.Count; i++)
+        XmlNodeList entries = typeListNode.ChildNodes;
+        for (int i = 0; i < entries.Count; i++)
         {
             // The cast throws if a child is not an element, such as a comment.
-            XmlElement childnode1 = (XmlElement)nodeList1[i];
+            XmlElement entryNode = (XmlElement)entries[i];
             SavedType.InnerType type = new SavedType.InnerType();
-            foreach (XmlNode childnode2 in childnode1.ChildNodes)
+            foreach (XmlNode field in entryNode.ChildNodes)
             {
-                if (childnode2.Name == "time")
+                if (field.Name == "time")
                 {
                     // Read with the invariant culture that the saved file is written in, whatever the locale.
-                    type.time = float.Parse(childnode2.InnerText, System.Globalization.CultureInfo.InvariantCulture);
+                    type.time = float.Parse(field.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 }
-                else if (childnode2.Name == "location")
+                else if (field.Name == "location")
                 {
-                    type.location = childnode2.InnerText;
+                    type.location = field.InnerText;
                 }
                 else
                 {
@@ -107,13 +107,11 @@ public class RoleXML : MonoBehaviour
     /// Appends each child's text as an int. Non-numeric text throws partway, keeping the values
     /// already added.
     /// </summary>
-    public void LoadOrder(XmlElement node1)
+    public void LoadOrder(XmlElement orderListNode)
     {
-        int i = 0;
-        foreach (XmlNode childnode2 in node1.ChildNodes)
+        foreach (XmlNode orderNode in orderListNode.ChildNodes)
         {
-            savedType.orderList.Add(int.Parse(childnode2.InnerText));
-            i++;
+            savedType.orderList.Add(int.Parse(orderNode.InnerText));
         }
     }
 
