@@ -188,8 +188,8 @@ public class P005Scene : PMiniGame
 		mBeardCanvas = mustache.AddComponent<XMCanvas>();
 		mBeardCanvas.SetDefaultCanvasMaterial();
 
-		Texture beardTextre = mBeardCanvas.CanvasMaterial.GetTexture("_MainTex");
-		mBeardSaveTexture = new Texture2D(beardTextre.width, beardTextre.height);
+		Texture beardTexture = mBeardCanvas.CanvasMaterial.GetTexture("_MainTex");
+		mBeardSaveTexture = new Texture2D(beardTexture.width, beardTexture.height);
 
 		mTrayContainer[(int)E_P005State.CleanserPaint].OnTouchBegin += OnCleanserTouchBegin;
 		mTrayContainer[(int)E_P005State.CleanserPaint].OnTouchEnd += OnCleanserTouchEnd;
@@ -372,7 +372,7 @@ public class P005Scene : PMiniGame
 			Invoke("OnShampoo", 0.5f);
 			Debug.Log("HairBubbleCount = " + mHairBubbleCount);
 			Common.PlaySoundEffect("P005:003");
-			GameObject bubble = WJUtils.InstantiatePrefab("Entities/Items/Prefab/cream_0" + Random.Range(2, 3), mBubbleRoot.gameObject, true);
+			GameObject bubble = WJUtils.InstantiatePrefab("Entities/Items/Prefab/cream_0" + Random.Range(2, 3), mBubbleRoot, true);
 			bubble.name = "bubble";
 			bubble.transform.position = hitPoint;
 			bubble.transform.localScale = Vector3.zero;
@@ -442,9 +442,9 @@ public class P005Scene : PMiniGame
 
 	protected bool OnHairWaterMoving(DragObject sender, Vector2 delta)
 	{
-		Vector3 hitpos = sender.transform.position;
-		hitpos = UICamera.mainCamera.WorldToScreenPoint(hitpos);
-		Vector3 result = FaceToPoint(mReferHairWater, hitpos, new Vector2(-100, 100), new Vector2(-30, 30), new Vector2(0, 15), new Vector2(-45, 45));
+		Vector3 screenPos = sender.transform.position;
+		screenPos = UICamera.mainCamera.WorldToScreenPoint(screenPos);
+		Vector3 result = FaceToPoint(mReferHairWater, screenPos, new Vector2(-100, 100), new Vector2(-30, 30), new Vector2(0, 15), new Vector2(-45, 45));
 		sender.transform.eulerAngles = result;
 		Vector3 colliderPos = WJUtils.FindGameObjectByName(sender.gameObject, "ColliderPos").transform.position;
 		Ray ray = Camera.main.ScreenPointToRay(UICamera.mainCamera.WorldToScreenPoint(colliderPos));
@@ -507,8 +507,8 @@ public class P005Scene : PMiniGame
 		mTrayContainer[(int)mCurState].SetFingerTipEnable(false);
 		randomIdleController.isEnable = false;
 		// How much of the dry blend is left, from 1 (wet) down to 0.
-		float currentLerpValue = 1 - mHairMaterial.GetFloat("_Lerp_02");
-		if (currentLerpValue > 0.001f && !mTrayContainer[(int)mCurState].mIsFinish)
+		float remainingDry = 1 - mHairMaterial.GetFloat("_Lerp_02");
+		if (remainingDry > 0.001f && !mTrayContainer[(int)mCurState].mIsFinish)
 		{
 			mRole.SetAnimatorByParam("Drier", true);
 			// The tween carries mHairMaterial as its id. Killing it first means only one drying
@@ -520,7 +520,7 @@ public class P005Scene : PMiniGame
 			}, delegate (float value)
 			{
 				mHairMaterial.SetFloat("_Lerp_02", value);
-			}, 1.0f, (currentLerpValue * 5.0f)).SetEase(Ease.Linear).OnComplete(delegate ()
+			}, 1.0f, (remainingDry * 5.0f)).SetEase(Ease.Linear).OnComplete(delegate ()
 			{
 				mTrayContainer[(int)mCurState].mIsFinish = true;
 				mFinishParticle.Play();
@@ -537,9 +537,9 @@ public class P005Scene : PMiniGame
 
 	protected bool OnHairDryMoving(DragObject sender, Vector2 delta)
 	{
-		Vector3 hitpos = sender.transform.position;
-		hitpos = UICamera.mainCamera.WorldToScreenPoint(hitpos);
-		Vector3 result = FaceToPoint(mReferHairDry, hitpos, new Vector2(-100, 100), new Vector2(-30, 30), new Vector2(0, 15), new Vector2(-45, 45));
+		Vector3 screenPos = sender.transform.position;
+		screenPos = UICamera.mainCamera.WorldToScreenPoint(screenPos);
+		Vector3 result = FaceToPoint(mReferHairDry, screenPos, new Vector2(-100, 100), new Vector2(-30, 30), new Vector2(0, 15), new Vector2(-45, 45));
 		sender.transform.eulerAngles = result;
 		Vector3 colliderPos = WJUtils.FindGameObjectByName(sender.gameObject, "ColliderPos").transform.position;
 		Ray ray = Camera.main.ScreenPointToRay(UICamera.mainCamera.WorldToScreenPoint(colliderPos));
@@ -659,14 +659,14 @@ public class P005Scene : PMiniGame
 
 	protected bool OnRazorMoving(DragObject sender, Vector2 delta)
 	{
-		Vector3 hitpos = sender.transform.position;
-		hitpos = UICamera.mainCamera.WorldToScreenPoint(hitpos);
-		Vector3 result = FaceToPoint(mReferMustache, hitpos, new Vector2(-100, 100), new Vector2(-30, 30), new Vector2(0, 15), new Vector2(-45, 45));
+		Vector3 screenPos = sender.transform.position;
+		screenPos = UICamera.mainCamera.WorldToScreenPoint(screenPos);
+		Vector3 result = FaceToPoint(mReferMustache, screenPos, new Vector2(-100, 100), new Vector2(-30, 30), new Vector2(0, 15), new Vector2(-45, 45));
 		sender.transform.eulerAngles = result;
 		Vector3 colliderPos = WJUtils.FindGameObjectByName(sender.gameObject, "ColliderPos").transform.position;
 		Ray ray = Camera.main.ScreenPointToRay(UICamera.mainCamera.WorldToScreenPoint(colliderPos));
 
-		// The razor paints a wider-than-tall stroke, and it finishes at 59 percent coverage.
+		// The razor paints a taller-than-wide stroke, and it finishes at 59 percent coverage.
 		if (mBeardCanvas.DrawPoint(ray, Color.red, new Vector2(1.2f, 2.0f)))
 		{
 			Common.PlaySoundEffect("P005:004");
@@ -712,12 +712,12 @@ public class P005Scene : PMiniGame
 	{
 		mTrayContainer[(int)mCurState].SetFingerTipEnable(false);
 		randomIdleController.isEnable = false;
-		Transform parn = sender.transform.parent;
+		Transform parent = sender.transform.parent;
 		// The cleanser jumps under the finger on touch, with z flattened to 0 and converted into
 		// the tray parent's local space.
 		Vector3 pos = UICamera.mainCamera.ScreenToWorldPoint(UICamera.currentTouch.pos);
 		pos.z = 0f;
-		pos = parn.worldToLocalMatrix.MultiplyPoint(pos);
+		pos = parent.worldToLocalMatrix.MultiplyPoint(pos);
 		sender.transform.localPosition = pos;
 		if (mFacialmaskIsSaved)
 		{
@@ -793,9 +793,9 @@ public class P005Scene : PMiniGame
 
 	protected bool OnCleanserCleanMoving(DragObject sender, Vector2 delta)
 	{
-		Vector3 hitpos = sender.transform.position;
-		hitpos = UICamera.mainCamera.WorldToScreenPoint(hitpos);
-		Vector3 result = FaceToPoint(mReferFace, hitpos, new Vector2(-100, 100), new Vector2(-30, 30), new Vector2(0, 15), new Vector2(-45, 45));
+		Vector3 screenPos = sender.transform.position;
+		screenPos = UICamera.mainCamera.WorldToScreenPoint(screenPos);
+		Vector3 result = FaceToPoint(mReferFace, screenPos, new Vector2(-100, 100), new Vector2(-30, 30), new Vector2(0, 15), new Vector2(-45, 45));
 		sender.transform.eulerAngles = result;
 		Vector3 colliderPos = WJUtils.FindGameObjectByName(sender.gameObject, "ColliderPos").transform.position;
 		Ray ray = Camera.main.ScreenPointToRay(UICamera.mainCamera.WorldToScreenPoint(colliderPos));
@@ -846,11 +846,9 @@ public class P005Scene : PMiniGame
 	{
 		mTrayContainer[(int)mCurState].SetFingerTipEnable(false);
 		randomIdleController.isEnable = false;
-		Texture2D texture = null;
 		if (mFacialmaskIsSaved)
 		{
-			texture = mFacialmaskSaveTexture;
-			mFacialmaskCanvas.CanvasMaterial.SetTexture("_MainTex", texture);
+			mFacialmaskCanvas.CanvasMaterial.SetTexture("_MainTex", mFacialmaskSaveTexture);
 		}
 		mFacialmaskCanvas.SetTargetTexture("Entities/Character/Texture/" + sender.name);
 		mFacialmaskCanvas.ClearDrawRender();

@@ -13,11 +13,11 @@ public class RoleChange : MonoBehaviour
         {
             if (roleObj.name != Singleton<GameProgressData>.Instance.SelectRoleKey )
             {
-                roleObj.gameObject.SetActive(false);
+                roleObj.SetActive(false);
             }
             else
             {
-                roleObj.gameObject.SetActive(true);
+                roleObj.SetActive(true);
                 role = roleObj;
             }
         }
