@@ -139,9 +139,9 @@ public class MainScene : PMiniGame
 	}
 
 	/// <summary>
-	/// 种族活动内分发的盒子点击处理
+	/// A tap on one of the heart box's choices: opens its mini-game.
 	/// </summary>
-	/// <param name="index">盒子对应的种族索引</param>
+	/// <param name="index">0 DanceScene, 1 EatScene, 2 PhotoScene</param>
 	private void ClickCall(int index)
 	{
         SetDampBoxTipEnable(false);
@@ -216,17 +216,17 @@ public class MainScene : PMiniGame
         // Both ids are killed before the sequence is rebuilt, so a repeat every 6 seconds replaces
         // the running tween instead of layering a new one over it.
         DOTween.Kill("boxItemScale" + boxItem.index);
-        Sequence animation1 = DOTween.Sequence();
-        animation1.AppendCallback(() => 
+        Sequence pulse = DOTween.Sequence();
+        pulse.AppendCallback(() => 
                                   {
                                       DateFingerArray[boxItem.index].AnimationName = "animation";
                                       DateFingerArray[boxItem.index].gameObject.SetActive(true);
                                   });
-        animation1.Append(boxItem.transform.DOScale(new Vector3(1.1f, 1.1f, 1.1f), 0.15f));
-        animation1.Append(boxItem.transform.DOScale(new Vector3(1f, 1f, 1f), 0.15f));
+        pulse.Append(boxItem.transform.DOScale(new Vector3(1.1f, 1.1f, 1.1f), 0.15f));
+        pulse.Append(boxItem.transform.DOScale(new Vector3(1f, 1f, 1f), 0.15f));
         // Each loop is 0.3 seconds of pulse (1.1 scale and back), so 3 loops take 0.9 seconds.
         // After that the finger is hidden again.
-        animation1.SetLoops(3).OnComplete(() => 
+        pulse.SetLoops(3).OnComplete(() => 
                                  {
                                      DateFingerArray[boxItem.index].AnimationName = string.Empty;
                                      DateFingerArray[boxItem.index].gameObject.SetActive(false);
@@ -236,7 +236,7 @@ public class MainScene : PMiniGame
         Sequence totalItemAnimation = DOTween.Sequence();
         // The inner sequence is nested in an outer one only to apply the per-item delay. Both
         // carry ids so that SetDampBoxTipEnable(false) can kill them.
-        totalItemAnimation.Append(animation1).SetDelay(delay).SetId("boxItemTip" + boxItem.index);
+        totalItemAnimation.Append(pulse).SetDelay(delay).SetId("boxItemTip" + boxItem.index);
     }
 
 	private void CurrentEvent(int index)
@@ -402,11 +402,11 @@ public class MainScene : PMiniGame
 			}
 			// Only heart 0 reports completion and is followed by the camera. The other hearts are
 			// assumed to land at about the same time.
-			ParabolaMove tmep = heartArr[0].GetComponent<ParabolaMove>();
-			if(tmep)
+			ParabolaMove firstMove = heartArr[0].GetComponent<ParabolaMove>();
+			if(firstMove)
 			{
                 scroll.canScroll = false;
-				tmep.overCall += () => {
+				firstMove.overCall += () => {
                     // The wait of 0.1 seconds after landing comes before the slot is shown and
                     // scrolling is unlocked. ResetSider recomputes the bounds because the layout
                     // may have shifted.

@@ -207,7 +207,7 @@ public abstract class ScrollBase : MonoBehaviour {
 
 	protected void InitEvent () {
 		ScrollItemBase baseItem = null;
-		GameObject prefab = null;
+		GameObject item = null;
 
 		// Spacing uses the size of the first sprite in the atlas, so all items are assumed that
 		// size; an empty atlas throws here.
@@ -215,16 +215,16 @@ public abstract class ScrollBase : MonoBehaviour {
 		Vector3 originPos = itemPrefab.transform.localPosition;
 
 		for (int i = 0; i < itemList.Count; i++) {
-			prefab = itemList [i];
+			item = itemList [i];
 			// Left or Right stacks items downward; Bottom lays them out to the right.
 			if ((dir & Direction.LeftRignt) != 0) {
-				prefab.transform.localPosition = new Vector2 (originPos.x, originPos.y - preSize.y * i - offset * i);
+				item.transform.localPosition = new Vector2 (originPos.x, originPos.y - preSize.y * i - offset * i);
 			} else if ((dir & Direction.Bottom) != 0) {
-				prefab.transform.localPosition = new Vector2 (originPos.x + preSize.x * i + offset * i, originPos.y);
+				item.transform.localPosition = new Vector2 (originPos.x + preSize.x * i + offset * i, originPos.y);
 			} else {
 				////Top
 			}
-			baseItem = prefab.GetComponent<ScrollItemBase> ();
+			baseItem = item.GetComponent<ScrollItemBase> ();
 
 			GenerateItemEvent (baseItem, i);
 		}

@@ -37,7 +37,7 @@ public class ScrollView3D : MonoBehaviour
 	private GameObject originStart;
 	private GameObject originEnd;
 
-	private bool exe = false;
+	private bool siderInited = false;
 
     private void Start()
     {
@@ -79,9 +79,9 @@ public class ScrollView3D : MonoBehaviour
 	{
 		// With autoGrid on, the bounds are built on the first Update, after UIGrid has had a
 		// chance to place the items. Otherwise Start would read positions from before the layout.
-		if(autoGrid && !exe)
+		if(autoGrid && !siderInited)
 		{
-			exe = true;
+			siderInited = true;
 			InitSider();
 		}
 
@@ -91,53 +91,53 @@ public class ScrollView3D : MonoBehaviour
     //3D射线检测与拖动平面（二维平面）的最近点
     public Vector3 CalcHitPosByScreenRayToGround()
     {
-        float ppp;
+        float distance;
         Ray ray = Camera.main.ScreenPointToRay(UICamera.currentTouch.pos);
-        dragPlane.Raycast(ray, out ppp);
+        dragPlane.Raycast(ray, out distance);
         // The point is projected onto the drag plane, and any axis that does not scroll is zeroed
         // so drag deltas ignore it.
-        Vector3 pp = ray.GetPoint(ppp);
+        Vector3 point = ray.GetPoint(distance);
         if (!horizontal)
-            pp.x = 0;
+            point.x = 0;
         if (!vertical)
-            pp.y = 0;
-        return pp;
+            point.y = 0;
+        return point;
     }
 
     /// <summary>
     /// Movement beyond the bounds is divided by backStrength to give resistance. With the default
     /// of 10, dragging 1 unit past the bound moves 0.1.
     /// </summary>
-    public void DealSide(ref Vector3 temp)
+    public void DealSide(ref Vector3 delta)
     {
         if (horizontal)
         {
             if (moveStart.transform.position.x > start.transform.position.x
                   || moveEnd.transform.position.x < end.transform.position.x)
-                temp = temp / backStrength;
+                delta = delta / backStrength;
         }
         if (vertical)
         {
             if (moveStart.transform.position.y < start.transform.position.y
                   || moveEnd.transform.position.y > end.transform.position.y)
-                temp = temp / backStrength;
+                delta = delta / backStrength;
         }
     }
     
     public void DisableSpring()
     {
         //内建回弹效果
-        SpringPosition shouldBeBack = GetComponent<SpringPosition>();
-        if (shouldBeBack != null)
-            shouldBeBack.enabled = false;
+        SpringPosition spring = GetComponent<SpringPosition>();
+        if (spring != null)
+            spring.enabled = false;
     }
     
-    public void RunSpring(Vector3 temp, bool care)
+    public void RunSpring(Vector3 delta, bool glide)
     {
         if (horizontal)
-            HorizontalSpring(temp, care);
+            HorizontalSpring(delta, glide);
         else if (vertical)
-            VerticalSpring(temp, care);
+            VerticalSpring(delta, glide);
     }
     
     public void MoveTo(int index, float time, Vector3 offset, ED_Void call = null)
@@ -239,13 +239,13 @@ public class ScrollView3D : MonoBehaviour
 
     private void CheckCenter()
     {
-        Collider[] hitDates = Physics.OverlapSphere(midLine.transform.position, midRadiu);
+        Collider[] hits = Physics.OverlapSphere(midLine.transform.position, midRadiu);
         // The centered item stays while it still touches the mid line, even when another does too.
-        if (System.Array.Exists(hitDates, h => { ScrollItem3D s = h.GetComponent<ScrollItem3D>(); return s && s.index == currentIndex; }))
+        if (System.Array.Exists(hits, h => { ScrollItem3D s = h.GetComponent<ScrollItem3D>(); return s && s.index == currentIndex; }))
             return;
-        for (int i = 0; i < hitDates.Length; i++)
+        for (int i = 0; i < hits.Length; i++)
         {
-            ScrollItem3D item = hitDates[i].GetComponent<ScrollItem3D>();
+            ScrollItem3D item = hits[i].GetComponent<ScrollItem3D>();
             // Only a change of the centered item fires currentEvent. The first collider that
             // differs from the current item wins.
             if (item && item.index != currentIndex)
@@ -258,7 +258,7 @@ public class ScrollView3D : MonoBehaviour
         }
     }
     
-    private void VerticalSpring(Vector3 temp, bool care)
+    private void VerticalSpring(Vector3 delta, bool glide)
     {
         bool run = false;
         if (moveStart.transform.position.y < start.transform.position.y)
@@ -273,17 +273,17 @@ public class ScrollView3D : MonoBehaviour
             SpringPosition.Begin(gameObject, originEnd.transform.localPosition, strength);
             run = true;
         }
-        if (!run && care)
+        if (!run && glide)
         {
-            Vector3 add = gameObject.transform.position + temp * 0.8f;
+            Vector3 glideTarget = gameObject.transform.position + delta * 0.8f;
             // Local positions of the origin markers are clamped against a world position. This
             // assumes the parent has no offset.
-            add.y = Mathf.Clamp(add.y, originStart.transform.localPosition.y, originEnd.transform.localPosition.y);
-            SpringPosition.Begin(gameObject, add, strength);
+            glideTarget.y = Mathf.Clamp(glideTarget.y, originStart.transform.localPosition.y, originEnd.transform.localPosition.y);
+            SpringPosition.Begin(gameObject, glideTarget, strength);
         }
     }
     
-    private void HorizontalSpring(Vector3 temp, bool care)
+    private void HorizontalSpring(Vector3 delta, bool glide)
     {
         bool run = false;
         // While it springs back, input is locked until onFinished fires. The spring is 3 times
@@ -307,14 +307,14 @@ public class ScrollView3D : MonoBehaviour
             };
             run = true;
         }
-        if (!run && care)
+        if (!run && glide)
         {
-            // When inside the bounds and care is set, the content glides on with 80 percent of the
+            // When inside the bounds and glide is set, the content glides on with 80 percent of the
             // last delta, clamped between the two origins. The x range runs from end to start
             // because the content moves left to show later items.
-            Vector3 add = gameObject.transform.position + temp * 0.8f;
-            add.x = Mathf.Clamp(add.x, originEnd.transform.localPosition.x, originStart.transform.localPosition.x);
-            SpringPosition.Begin(gameObject, add, strength).onFinished += () =>
+            Vector3 glideTarget = gameObject.transform.position + delta * 0.8f;
+            glideTarget.x = Mathf.Clamp(glideTarget.x, originEnd.transform.localPosition.x, originStart.transform.localPosition.x);
+            SpringPosition.Begin(gameObject, glideTarget, strength).onFinished += () =>
             {
                 
             };
