@@ -55,12 +55,12 @@ public class ActiveObject : PrefabSingleton<ActiveObject>
     {
         foreach (var element in activeList.List)
         {
-            foreach (var objList in element.objList)
+            foreach (var obj in element.objList)
             {
                 // The Unity null check skips destroyed or unassigned entries.
-                if (objList && objName == objList.name)
+                if (obj && objName == obj.name)
                 {
-                    return objList;
+                    return obj;
                 }
             }
         }
@@ -86,12 +86,12 @@ public class ActiveObject : PrefabSingleton<ActiveObject>
     /// <summary>
     /// 리스트 명에 해당하는 오브젝트를 리턴 합니다.
     /// </summary>
-    /// <param name="objName"> 리스트 명! 주의! </param>
+    /// <param name="listName"> 리스트 명! 주의! </param>
     /// <param name="index"> 리스트에서 열거할 인덱스 </param>
     /// <returns>GameObject</returns>
-    public GameObject FindGameObject(string objName, int index)
+    public GameObject FindGameObject(string listName, int index)
     {
-        var list = GetList(objName);
+        var list = GetList(listName);
         if (list == null || index < 0 || index >= list.Count)
         {
             Debug.LogError("Out of list");
@@ -112,13 +112,13 @@ public class ActiveObject : PrefabSingleton<ActiveObject>
     {
         foreach (var element in activeList.List)
         {
-            foreach (var objList in element.objList)
+            foreach (var obj in element.objList)
             {
                 // Takes the first name match across all lists. A non-GameObject with that name
                 // yields null rather than a later GameObject.
-                if (objList && objName == objList.name)
+                if (obj && objName == obj.name)
                 {
-                    return objList as GameObject;
+                    return obj as GameObject;
                 }
             }
         }

@@ -156,8 +156,7 @@ public class Common
 	/// <returns>The ads real size.nigui</returns>
 	public static Vector2 GetAdsRealSizeNgui()
 	{
-		Vector2 ads_pixel_size = WJUtils.Pixel2Ngui(GetAdsRealSize());
-		return ads_pixel_size;
+		return WJUtils.Pixel2Ngui(GetAdsRealSize());
 	}
 	/// <summary>
 	/// 是否已经移除广告, 框架拥有内购状态和时间检测
@@ -204,8 +203,8 @@ public class Common
 			// 是否在底部展示广告
 			Common.AdsPosition ads_pos = Common.GetAdsLastPos();
 			
-			// 如果这个3D场景里没有展示广告, 会在C下面加上一个AdsMask
-			Vector2 ads_pixel_size = Common.GetAdsRealSizeNgui();
+			// 如果场景里还没有AdsMask, 会在UI Root下面加上一个
+			Vector2 ads_ngui_size = Common.GetAdsRealSizeNgui();
 			if (ads_mask_go == null)
 			{
 				ads_mask_go = NGUITools.AddChild(ui_root,
@@ -219,10 +218,10 @@ public class Common
 			}
 			
 			UIAnchor mask_anchor = ads_mask_go.GetComponent<UIAnchor>();
-			// 设置不显示广告时的宽度
+			// 设置显示广告时的尺寸
 			UISprite sprite_mask = ads_mask_go.GetComponent<UISprite>();
 			// 这里由于黑条区域会进行调整, 所以这里需要向旧的UI进行对齐.(适配1.5倍的大小)
-			sprite_mask.SetDimensions(1536, (int)(sprite_mask.height * 0.6f + ads_pixel_size.y * 0.4f));
+			sprite_mask.SetDimensions(1536, (int)(sprite_mask.height * 0.6f + ads_ngui_size.y * 0.4f));
 			if (ads_pos == Common.AdsPosition.Bottom)
 			{
 				mask_anchor.side = UIAnchor.Side.Bottom;
